@@ -42,16 +42,16 @@ namespace BralaNex.BusinessLogic
             Cónyuge = 1, Padre, Madre, Hermano, Hermana, Hijo, Hija, Otro, Ninguno
         }
         //Variables de nombres de ruta de archivos XML
-        String archivo = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase).Substring(6) + "\\PSRHConfig.xml";
+        String archivo = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase).Substring(6) + Path.DirectorySeparatorChar + "PSRHConfig.xml";
         /// <summary>
         /// CodeBase is a file: URI. GetDirectoryName turns it into "file:\" plus the folder, and
         /// Substring(6) removes that prefix. All these files sit beside the executable, and each
         /// Xml method overwrites its file on every run.
         /// </summary>
-        internal String sDirectorio = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase).Substring(6) + "\\Directorio.xml";
-        internal String sRegistro = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase).Substring(6) + "\\Registro.xml";
-        internal String sIncidencia = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase).Substring(6) + "\\Incidencia.xml";
-        internal String sTipoIncidencia = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase).Substring(6) + "\\TipoIncidencia.xml";
+        internal String sDirectorio = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase).Substring(6) + Path.DirectorySeparatorChar + "Directorio.xml";
+        internal String sRegistro = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase).Substring(6) + Path.DirectorySeparatorChar + "Registro.xml";
+        internal String sIncidencia = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase).Substring(6) + Path.DirectorySeparatorChar + "Incidencia.xml";
+        internal String sTipoIncidencia = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase).Substring(6) + Path.DirectorySeparatorChar + "TipoIncidencia.xml";
 
         //Variables de tolerancias
         internal static int iRetardo=0, iTiempoExtra=0, iCumpleaños=0;

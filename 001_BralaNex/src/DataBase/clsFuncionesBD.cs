@@ -244,6 +244,7 @@ namespace BralaNex.DataBase
             String tblDepartamentos = "CREATE TABLE IF NOT EXISTS tblrhdepartamentos (Id int(11) NOT NULL AUTO_INCREMENT, NOMBRE varchar(40), PRIMARY KEY (`Id`));";
             String drpTiposIncapacidad = "DROP TABLE IF EXISTS tblTiposIncapacidad;";
             String tblTiposIncapacidad = "CREATE TABLE IF NOT EXISTS tblTiposIncapacidad (Id int(11) NOT NULL AUTO_INCREMENT, Descripcion varchar(40), PRIMARY KEY (`Id`));";
+            String tblRegimenFiscal = "CREATE TABLE IF NOT EXISTS tblRegimenFiscal (Id int(11) NOT NULL DEFAULT 0, Descripcion varchar(150), PRIMARY KEY (`Id`));";
             // SELLO_SAT and MENSAJE are TEXT NOT NULL with no default, so every INSERT into
             // tblRecibosEnc must supply them, as guardaRecibos does with ''.
             String tblrhRecibosEnc = "CREATE TABLE IF NOT EXISTS tblRecibosEnc (ID_PERSONA varchar(100) NOT NULL DEFAULT '', ID_PERIODO int(11) NOT NULL DEFAULT 0, FECHA_PAGO date NOT NULL DEFAULT '" + DateTime.Now.ToString("yyyy-MM-dd") + "', DIAS_LABORADOS int(11) NOT NULL DEFAULT '0', SEMANAS decimal(13,4) DEFAULT '0', PUESTO int(11) NOT NULL DEFAULT '0', TIPO_CONTRATO int(11) NOT NULL DEFAULT '0', SALARIO_BASE decimal(13,4) DEFAULT '0.0000', SUELDO_DIARIO_INTEGRADO decimal(13,4) DEFAULT '0.0000', TOTAL_PERCEPCIONES decimal(13,4) DEFAULT '0.0000', PERCEPCIONES_GRAVADAS decimal(13,4) DEFAULT '0.0000', TOTAL_DEDUCCIONES decimal(13,4) DEFAULT '0.0000', DEDUCCIONES_GRAVADAS decimal(13,4) DEFAULT '0.0000', FOLIO_FISCAL varchar(17) NOT NULL DEFAULT '', FECHA_TIMBRADO varchar(19) NOT NULL DEFAULT '', NO_CERTIFICADO varchar(25) NOT NULL DEFAULT '', TIMBRE_UUID varchar(50) NOT NULL DEFAULT '', SELLO_SAT TEXT NOT NULL, CERTIFICADO_SAT varchar(25) NOT NULL DEFAULT '', ESTATUS_CFDI int(11) NOT NULL DEFAULT '0', MENSAJE TEXT NOT NULL, FOLIO_RECIBO int(11) NOT NULL DEFAULT '0');";
@@ -269,6 +270,8 @@ namespace BralaNex.DataBase
             String insertBancos = "INSERT INTO tblBancos (Id, Descripcion) VALUES (002,'BANAMEX'),(006,'BANCOMEXT'),(009,'BANOBRAS'),(012,'BBVA BANCOMER'),(014,'SANTANDER'),(019,'BANJERCITO'),(021,'HSBC'),(030,'BAJIO'),(032,'BAJIO'),(036,'INBURSA'),(037,'INTERACCIONES'),(042,'MIFEL'),(044,'SCOTIABANK'),(058,'BANREGIO'),(059,'INVEX'),(060,'BANSI'),(062,'AFIRME'),(072,'BANORTE'),(102,'THE ROYAL BANK'),(103,'AMERICAN EXPRESS'),(106,'BAMSA'),(108,'TOKYO'),(110,'JP MORGAN'),(112,'BMONEX'),(113,'VE POR MAS'),(116,'ING'),(124,'DEUTSCHE'),(126,'CREDIT SUISSE'),(127,'AZTECA'),(128,'AUTOFIN'),(129,'BARCLAYS'),(130,'COMPARTAMOS'),(131,'BANCO FAMSA'),(132,'BMULTIVA'),(133,'ACTINVER'),(134,'WAL-MART'),(135,'NAFIN'),(136,'INTERBANCO'),(137,'BANCOPPEL'),(138,'ABC CAPITAL'),(139,'UBS BANK'),(140,'CONSUBANCO'),(141,'VOLKSWAGEN'),(143,'CIBANCO'),(145,'BBASE'),(166,'BANSEFI'),(168,'HIPOTECARIA FEDERAL'),(600,'MONEXCB'),(601,'GBM'),(602,'MASARI'),(605,'BARCLAYS'),(606,'ESTRUCTURADORES'),(607,'TIBER'),(608,'VECTOR'),(610,'B&B'),(614,'ACCIVAL'),(615,'MERRILL LYNCH'),(616,'FINAMEX'),(617,'VALMEX'),(618,'UNICA'),(619,'MAPFRE'),(620,'PROFUTURO'),(621,'CB ACTINVER'),(622,'OACTIN'),(623,'SKANDIA'),(626,'CBDEUTSCHE'),(627,'ZURICH'),(628,'ZURICHVI'),(629,'SU CASITA'),(630,'CB INTERCAM'),(631,'CI BOLSA'),(632,'BULLTICK CB'),(633,'STERLING'),(634,'FINCOMUN'),(636,'HDI SEGUROS'),(637,'ORDER'),(638,'AKALA'),(640,'CB JPMORGAN'),(642,'REFORMA'),(646,'STP'),(647,'TELECOMM'),(648,'EVERCORE'),(649,'SKANDIA'),(651,'SEGMTY'),(652,'ASEA'),(653,'KUSPIT'),(655,'SOFIEXPRESS'),(656,'UNAGRA'),(659,'OPCIONES EMPRESARIALES DEL NOROESTE'),(901,'CLS'),(902,'INDEVAL'),(670,'LIBERTAD');";
             String insertRiesgosPuestos = "INSERT INTO tblRiesgosPuestos (Descripcion, ClaveDeRiesgo) VALUES ('Clase I', 1),('Clase II', 2),('Clase III', 3),('Clase IV', 4),('Clase V', 5);";
             String insertTipoRegimen = "INSERT INTO tblTipoRegimen (Descripcion) VALUES ('Asimilados a salarios'),('Sueldos y salarios'),('Jubilados'),('Pensionados');";
+            // The Ids are the SAT tax-regime codes, which tblempresa.Id_Regimen_Fiscal stores.
+            String insertRegimenFiscal = "INSERT INTO tblRegimenFiscal (Id, Descripcion) VALUES (601, 'General de Ley Personas Morales'),(603, 'Personas Morales con Fines no Lucrativos'),(605, 'Sueldos y Salarios e Ingresos Asimilados a Salarios'),(606, 'Arrendamiento'),(607, 'Régimen de Enajenación o Adquisición de Bienes'),(608, 'Demás ingresos'),(610, 'Residentes en el Extranjero sin Establecimiento Permanente en México'),(611, 'Ingresos por Dividendos (socios y accionistas)'),(612, 'Personas Físicas con Actividades Empresariales y Profesionales'),(614, 'Ingresos por intereses'),(615, 'Régimen de los ingresos por obtención de premios'),(616, 'Sin obligaciones fiscales'),(620, 'Sociedades Cooperativas de Producción que optan por diferir sus ingresos'),(621, 'Incorporación Fiscal'),(622, 'Actividades Agrícolas, Ganaderas, Silvícolas y Pesqueras'),(623, 'Opcional para Grupos de Sociedades'),(624, 'Coordinados'),(625, 'Régimen de las Actividades Empresariales con ingresos a través de Plataformas Tecnológicas'),(626, 'Régimen Simplificado de Confianza');";
 
             FunicionEjecucion(tblrhDomicilios);
             FunicionEjecucion(tblrhEmpleados);
@@ -308,6 +311,7 @@ namespace BralaNex.DataBase
             FunicionEjecucion(tblRelacionLaboral);
             FunicionEjecucion(drpTiposIncapacidad);
             FunicionEjecucion(tblTiposIncapacidad);
+            FunicionEjecucion(tblRegimenFiscal);
             FunicionEjecucion(tblrhRecibosEnc);
             FunicionEjecucion(tblrhRecibosRen);
             // ActualizaTablas must run before the tblEmpresa seed below. insertEmpresa names the
@@ -356,13 +360,18 @@ namespace BralaNex.DataBase
             {
                 FunicionEjecucion(insertTipoRegimen);
             }
+            if (DevuelveUnSoloRegistro("SELECT COUNT(Descripcion) FROM tblRegimenFiscal;") == "0")
+            {
+                FunicionEjecucion(insertRegimenFiscal);
+            }
         }
 
         /// <summary>
         /// Upgrades older databases in place. For each (columna, tabla, Tipo) row, it adds the
         /// column when SHOW COLUMNS does not list it. A column that already exists is left as it
         /// is, so changing its Tipo here has no effect on existing databases. RFC, LOCALIDAD,
-        /// MUNICIPIO, ESTADO, PAIS, Licencia and Serie exist only through this list.
+        /// MUNICIPIO, ESTADO, PAIS, Licencia, Serie, Id_Regimen_Fiscal and the tblempresa CURP exist only
+        /// through this list.
         /// </summary>
         public void ActualizaTablas()
         {
@@ -411,6 +420,8 @@ namespace BralaNex.DataBase
 
             dtDatosActualiza.Rows.Add("Licencia", "tblempresa", "text NOT NULL");
             dtDatosActualiza.Rows.Add("Serie", "tblempresa", "text NOT NULL");
+            dtDatosActualiza.Rows.Add("Id_Regimen_Fiscal", "tblempresa", "int(11) NOT NULL DEFAULT '0'");
+            dtDatosActualiza.Rows.Add("CURP", "tblempresa", "varchar(18) NOT NULL DEFAULT ''");
 
             String sentencia = "";
             int encontro = 0;

@@ -1,0 +1,12 @@
+using System.Xml;
+
+namespace BralaNex.Reports
+{
+    /// <summary>
+    /// The receipts report. clsXml.XmlRecibos loads its XML document.
+    /// </summary>
+    public class Recibo
+    {
+        public static XmlDocument XML;
+    }
+}

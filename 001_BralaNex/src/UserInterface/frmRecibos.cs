@@ -1,0 +1,9 @@
+using System.Windows.Forms;
+
+namespace BralaNex.UserInterface
+{
+    public class frmRecibos : Form
+    {
+        
+    }
+}
