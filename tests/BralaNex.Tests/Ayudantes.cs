@@ -12,11 +12,12 @@ using BralaNex.UserInterface;
 namespace BralaNex.Tests
 {
     /// <summary>
-    /// The test database psrh_test (DSN of the same name), reached the way the program reaches it.
+    /// The test database psrh_test, or the one that BRALANEX_TEST_DSN names (DSN and database of
+    /// the same name), reached the way the program reaches it.
     /// </summary>
     static class Bd
     {
-        public const string Dsn = "psrh_test";
+        public static readonly string Dsn = Environment.GetEnvironmentVariable("BRALANEX_TEST_DSN") ?? "psrh_test";
 
         /// <summary>
         /// clsXml's paths are relative to the current directory under Mono, as in the program's
@@ -31,16 +32,16 @@ namespace BralaNex.Tests
         /// Creates psrh_test anew, empty, and writes the settings file beside the program with the
         /// given DSNs and the tolerances 10 min late, 30 min overtime, 1 h birthday.
         /// </summary>
-        public static void Vacia(string conexion = Dsn, string global = "")
+        public static void Vacia(string conexion = null, string global = "")
         {
             using (var cn = new OdbcConnection("DSN=psrh"))
             {
                 cn.Open();
-                new OdbcCommand("DROP DATABASE IF EXISTS psrh_test", cn).ExecuteNonQuery();
-                new OdbcCommand("CREATE DATABASE psrh_test", cn).ExecuteNonQuery();
+                new OdbcCommand("DROP DATABASE IF EXISTS " + Dsn, cn).ExecuteNonQuery();
+                new OdbcCommand("CREATE DATABASE " + Dsn, cn).ExecuteNonQuery();
             }
             var xml = new clsXml();
-            xml.GuardaDatosXml(conexion, global, Dsn, "10", "30", "1", "ADMIN", "", "", "psrh_hist", "ADMIN", "");
+            xml.GuardaDatosXml(conexion ?? Dsn, global, Dsn, "10", "30", "1", "ADMIN", "", "", "psrh_hist", "ADMIN", "");
             xml.LeeXml();
         }
 
