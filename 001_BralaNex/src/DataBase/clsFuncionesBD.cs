@@ -136,7 +136,7 @@ namespace BralaNex.DataBase
             return cmd;
         }
 
-        private System.Data.DataTable ObtieneDatosConParametros(string sentencia, params object[] parametros)
+        internal System.Data.DataTable ObtieneDatosConParametros(string sentencia, params object[] parametros)
         {
             DbProviderFactory factory = DbProviderFactories.GetFactory("System.Data.Odbc");
             DbDataAdapter dataAdapter = factory.CreateDataAdapter();
@@ -146,7 +146,7 @@ namespace BralaNex.DataBase
             return dtTabla;
         }
 
-        private bool EjecucionConParametros(string sentencia, params object[] parametros)
+        internal bool EjecucionConParametros(string sentencia, params object[] parametros)
         {
             DbCommand cmd = CreaComandoConParametros(sentencia, parametros);
             dbConexion.Open();
@@ -158,7 +158,7 @@ namespace BralaNex.DataBase
         /// <summary>
         /// Same contract as DevuelveUnSoloRegistro, with positional parameters.
         /// </summary>
-        private string DevuelveUnSoloRegistroConParametros(string sentencia, params object[] parametros)
+        internal string DevuelveUnSoloRegistroConParametros(string sentencia, params object[] parametros)
         {
             string valor = "";
             DbCommand cmd = CreaComandoConParametros(sentencia, parametros);
