@@ -9,7 +9,7 @@ source "$root/scripts/servicios.sh"
 runner=$(ls -d ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net472)/xunit.console.exe
 # clsXml's paths are relative to the current directory under Mono: run from /.
 cd /
-mono "$runner" "$root/tests/BralaNex.Tests/bin/Debug/net48/BralaNex.Tests.dll" -noshadow -parallel none "$@" 2>&1 | tee /tmp/bralanex-tests.log
+timeout 1800 mono "$runner" "$root/tests/BralaNex.Tests/bin/Debug/net48/BralaNex.Tests.dll" -noshadow -parallel none "$@" 2>&1 | tee /tmp/bralanex-tests.log
 summary=$(grep -E "Total: [0-9]+, Errors: [0-9]+, Failed: [0-9]+" /tmp/bralanex-tests.log | tail -1)
 [ -n "$summary" ] || { echo "0 passed, 1 failed"; exit 1; }
 total=$(sed -E 's/.*Total: ([0-9]+).*/\1/' <<< "$summary")

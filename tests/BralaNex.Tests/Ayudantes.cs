@@ -105,6 +105,7 @@ namespace BralaNex.Tests
         private readonly Dictionary<Type, Action<Form>> acciones = new Dictionary<Type, Action<Form>>();
         private readonly HashSet<Form> atendidos = new HashSet<Form>();
         private readonly Timer timer = new Timer { Interval = 50 };
+        private Exception error;
 
         public Dialogos()
         {
@@ -130,8 +131,20 @@ namespace BralaNex.Tests
                 else if (atendidos.Add(f) && f.Modal && acciones.TryGetValue(f.GetType(), out accion))
                 {
                     // Run from the dialog's message loop, so that this tick ends and message
-                    // boxes that the action opens are answered too.
-                    f.BeginInvoke(accion, f);
+                    // boxes that the action opens are answered too. A failed action closes the
+                    // dialog, and Dispose throws its exception.
+                    f.BeginInvoke(new Action(() =>
+                    {
+                        try
+                        {
+                            accion(f);
+                        }
+                        catch (Exception ex)
+                        {
+                            error = error ?? ex;
+                            f.Close();
+                        }
+                    }));
                 }
             }
         }
@@ -146,6 +159,10 @@ namespace BralaNex.Tests
             foreach (var f in atendidos)
             {
                 f.Dispose();
+            }
+            if (error != null)
+            {
+                throw new Exception("Falló la acción sobre un diálogo", error);
             }
         }
     }
