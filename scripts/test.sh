@@ -1,8 +1,9 @@
 #!/usr/bin/env bash
-# Builds everything, prepares the database and the web-service stand-in, and runs the tests under
-# Mono; ends with the line "N passed, N failed".
+# Installs what is missing, builds everything, prepares the database and the web-service stand-in,
+# and runs the tests under Mono; ends with the line "N passed, N failed".
 set -uo pipefail
 root=$(cd "$(dirname "$0")/.." && pwd)
+bash "$root/scripts/install.sh" || exit 1
 dotnet build "$root/BralaNex.slnx" -nologo -v q || exit 1
 bash "$root/scripts/setup.sh" || exit 1
 source "$root/scripts/servicios.sh"
