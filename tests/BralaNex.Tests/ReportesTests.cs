@@ -1,0 +1,151 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using System.Xml.Linq;
+using BralaNex.BusinessLogic;
+using BralaNex.UserInterface;
+using Xunit;
+
+namespace BralaNex.Tests
+{
+    public class ReportesTests
+    {
+        /// <summary>
+        /// One employee (puesto 7 "Cajero", address 3) scheduled Monday and Tuesday 08:00-17:00,
+        /// with an entry at 08:25 (incidence 1, "Retardo") and an exit at 17:05 on Monday
+        /// 2024-03-04.
+        /// </summary>
+        private static void Datos()
+        {
+            Bd.Nueva();
+            Bd.Ejecuta("INSERT INTO tblrhpuestos (ID_PUESTO, NOMBRE_PUESTO) VALUES (?, ?)", 7, "Cajero");
+            Bd.Ejecuta("INSERT INTO tblrhdomicilios (ID_DOMICILIO, CALLE, NUMERO_EXT, COLONIA, CODIGOPOSTAL) VALUES (?, ?, ?, ?, ?)",
+                       3, "Juárez", "12", "Centro", "64000");
+            Bd.Ejecuta("INSERT INTO tblrhpersonas (ID_PERSONA, NOMBRE_PERSONA, ESTATUS_PERSONA, DOMICILIO_PERSONA, TEL_FIJO, FECHA_NACIMIENTO, " +
+                       "ALERGIAS, ESTADOCIVIL, IMAGEN_PERFIL, HIJOS) VALUES (?, ?, ?, ?, ?, ?, '', ?, '', ?)",
+                       "E01", "Ana Pérez", 1, 3, "8181234567", "1990-07-15", 2, 1);
+            Bd.Ejecuta("INSERT INTO tblrhempleados (ID_PERSONA, ID_PUESTO) VALUES (?, ?)", "E01", 7);
+            foreach (var dia in new[] { 1, 2 })
+            {
+                Bd.Ejecuta("INSERT INTO tblrhhorarios (ID_PUESTO, ID_PERSONA, DIA, HORA_ENTRADA1, HORA_SALIDA1) VALUES (?, ?, ?, ?, ?)",
+                           7, "E01", dia, "08:00:00", "17:00:00");
+            }
+            Bd.Ejecuta("INSERT INTO tblrhregistros (ID_PERSONA, FECHA, DIA, HORA, TIPO, INCIDENCIA) VALUES (?, ?, 1, ?, ?, ?), (?, ?, 1, ?, ?, ?)",
+                       "E01", "2024-03-04", "08:25:00", 0, 1, "E01", "2024-03-04", "17:05:00", 1, 0);
+        }
+
+        private static frmReportes Abre()
+        {
+            var reportes = Pantalla.Abre(new frmReportes());
+            Pantalla.Control<DateTimePicker>(reportes, "dtpDel").Value = new DateTime(2024, 3, 4);
+            Pantalla.Control<DateTimePicker>(reportes, "dtpAl").Value = new DateTime(2024, 3, 6);
+            return reportes;
+        }
+
+        private static object Lista(Form visor)
+        {
+            return Pantalla.Control<DataGridView>(visor, "dgvReporte").DataSource;
+        }
+
+        private static DataGridView Detalle(Form visor)
+        {
+            return Pantalla.Control<DataGridView>(visor, "dgvDetalle");
+        }
+
+        [Fact]
+        public void CadaReporteMuestraLasPersonasYFechasGuardadas()
+        {
+            Datos();
+            using (var dialogos = new Dialogos())
+            {
+                var reportes = Abre();
+                var visores = 0;
+                dialogos.Al<frmReporteVisualizador>(f =>
+                {
+                    visores++;
+                    var persona = Assert.Single((List<clsEnityDirectorio>)Lista(f));
+                    Assert.Equal("Ana Pérez", persona.Nombre);
+                    Assert.Equal("Cajero", persona.Puesto);
+                    Assert.Equal("Activo", persona.Estatus);
+                    Assert.Equal("15-07-1990", persona.FechaNacimiento);
+                    Assert.Equal("Juárez # 12 Centro 64000 ", persona.Direccion);
+                    Assert.Equal("Soltero", persona.EstadoCivil);
+                    Assert.Equal(2, Detalle(f).Rows.Count);
+                    Assert.Equal("Lunes", Detalle(f).Rows[0].Cells["DIA"].Value);
+                    f.Close();
+                });
+                Pantalla.Control<CheckBox>(reportes, "chkHorario").Checked = true;
+                Pantalla.Clic(reportes, "btnDirectorio");
+
+                dialogos.Al<frmReporteVisualizador>(f =>
+                {
+                    visores++;
+                    Assert.Equal(new[] { "04-03-2024", "05-03-2024", "06-03-2024" },
+                                 ((List<clsEnityRegistro1>)Lista(f)).Select(r => r.Fecha));
+                    var horas = Detalle(f).Rows.Cast<DataGridViewRow>().Where(r => r.Cells["ID"].Value.ToString() == "E01")
+                                          .Select(r => r.Cells["HORA"].Value.ToString());
+                    Assert.Equal(new[] { "08:25:00", "17:05:00" }, horas);
+                    f.Close();
+                });
+                Pantalla.Clic(reportes, "btnRegistro");
+
+                dialogos.Al<frmReporteVisualizador>(f =>
+                {
+                    visores++;
+                    var empleado = Assert.Single((List<clsTipoIncidencia>)Lista(f));
+                    Assert.Equal("E01", empleado.Id);
+                    Assert.Equal("Ana Pérez", empleado.Nombre);
+                    f.Close();
+                });
+                Pantalla.Clic(reportes, "btnEmpleados");
+                Assert.Equal(3, visores);
+                Assert.Empty(dialogos.Mensajes);
+
+                // Without its address the directory fails: the failure is shown, no viewer opens.
+                Bd.Ejecuta("DELETE FROM tblrhdomicilios");
+                Pantalla.Clic(reportes, "btnDirectorio");
+                Assert.Equal(3, visores);
+                Assert.Single(dialogos.Mensajes);
+                reportes.Close();
+            }
+        }
+
+        [Fact]
+        public void LasIncidenciasMarcanRetardoFaltaYDescanso()
+        {
+            Datos();
+            // The report must load the 10-minute tolerance from the settings itself.
+            clsXml.iRetardo = 0;
+            using (var dialogos = new Dialogos())
+            {
+                var reportes = Abre();
+                var visores = 0;
+                dialogos.Al<frmReporteVisualizador>(f =>
+                {
+                    visores++;
+                    var persona = Assert.Single((List<clsEnityIncidencia1>)Lista(f));
+                    Assert.Equal("Ana Pérez", persona.Nombre);
+                    Assert.Equal("Cajero", persona.Puesto);
+                    Assert.Equal(3, Detalle(f).Rows.Count);
+                    f.Close();
+                });
+                Pantalla.Clic(reportes, "btnIncidencias");
+                Assert.Equal(1, visores);
+                Assert.Empty(dialogos.Mensajes);
+                reportes.Close();
+            }
+
+            var controles = XDocument.Load("/" + new clsXml().sIncidencia).Descendants("Control")
+                                     .ToDictionary(c => (string)c.Element("FECHA"));
+            Assert.Equal(3, controles.Count);
+            var lunes = controles["04-03-2024"];
+            Assert.Equal("08:25:00", (string)lunes.Element("ENTRADA"));
+            Assert.Equal("Retardo", (string)lunes.Element("INCIDENCIAENTRADA"));
+            Assert.Equal("00:15:00", (string)lunes.Element("TIEMPOENTRADA"));
+            Assert.Equal("17:05:00", (string)lunes.Element("SALIDA"));
+            Assert.Equal("FALTA INJUSTIFICADA", (string)controles["05-03-2024"].Element("INCIDENCIAENTRADA"));
+            Assert.Equal("DESCANSO", (string)controles["06-03-2024"].Element("INCIDENCIAENTRADA"));
+        }
+    }
+}
