@@ -611,8 +611,8 @@ namespace BralaNex.BusinessLogic
         public string sRutaFoto(string idPersona)
         {
             string sRuta = funcionesBD.DevuelveUnSoloRegistro("SELECT IMAGEN_PERFIL FROM tblRHPersonas WHERE ID_PERSONA='" + sEscapaCadena(idPersona)  + "';");
-            //Nota necesario colocar la diagonal invertida porque la imagen sale en un picture box
-            sRuta = this.sReemplazarCadena(sRuta, @"/", @"\"); //cambia la diagonal invertida
+            //Nota necesario colocar el separador del sistema (la diagonal invertida en Windows) porque la imagen sale en un picture box
+            sRuta = this.sReemplazarCadena(sRuta, @"/", System.IO.Path.DirectorySeparatorChar.ToString()); //cambia la diagonal
             return sRuta;
         }
         #endregion
