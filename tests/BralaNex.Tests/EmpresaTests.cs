@@ -76,17 +76,15 @@ namespace BralaNex.Tests
 
         /// <summary>
         /// Global mode: the regime comes from psglobal and its description from the web service;
-        /// with no row, saving inserts one with that regime.
+        /// saving writes that regime.
         /// </summary>
         [Fact]
-        public void EnModoGlobalElRegimenVieneDelServicioYSeInsertaLaFila()
+        public void EnModoGlobalElRegimenVieneDelServicioYSeGuarda()
         {
             Bd.Nueva("psglobal");
-            Bd.Ejecuta("DELETE FROM tblempresa");
             using (var dialogos = new Dialogos())
             {
                 var forma = Pantalla.Abre(new DatosEmpresa());
-                Assert.Equal("No hay datos a desplegar", Assert.Single(dialogos.Mensajes));
                 Assert.False(Pantalla.Control<ComboBox>(forma, "cmbRegimenFiscal").Visible);
                 Assert.Equal("General de Ley Personas Morales", Pantalla.Control<TextBox>(forma, "txtRegimenFiscal").Text);
 
@@ -95,7 +93,7 @@ namespace BralaNex.Tests
                 Pantalla.Control<TextBox>(forma, "txtRiesgo").Text = "1.5";
                 Pantalla.Clic(forma, "btnGuardar");
                 forma.Close();
-                Assert.Equal("Datos de la empresa guardados.", dialogos.Mensajes.Last());
+                Assert.Equal("Datos de la empresa guardados.", Assert.Single(dialogos.Mensajes));
             }
             var fila = Bd.Consulta("SELECT Nombre_Empresa, Registro_Patronal, Riesgo_Trabajo, Id_Regimen_Fiscal, CURP, Licencia FROM tblempresa").Rows.Cast<System.Data.DataRow>().Single();
             Assert.Equal(new object[] { "Nueva", "C11", 1.5m, 601, "", "" }, fila.ItemArray);

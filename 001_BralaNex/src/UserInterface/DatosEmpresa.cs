@@ -173,10 +173,10 @@ namespace BralaNex.UserInterface
                         // Windows locale, so "0.5" is read as one half; unparsable text throws and
                         // is shown by the catch.
                         dbFuncines.FunicionEjecucion(
-                            "INSERT INTO tblempresa (Nombre_Empresa, Registro_Patronal, Integracion_Salario, Riesgo_Trabajo, Id_Regimen_Fiscal, CURP, Licencia, Serie) " +
+                            "INSERT INTO tblempresa (Nombre_Empresa, Registro_Patronal, Integracion_Salario, Riesgo_Trabajo, Id_Regimen_Fiscal, CURP) " +
                             "VALUES ('" + txtNomEmp.Text.Replace("'", "''") + "', '" + txtRegistro.Text.Replace("'", "''") + "', 0, " +
                             decimal.Parse(txtRiesgo.Text, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture) + ", " +
-                            "" + idRegFiscal + ", '" + txtCURP.Text.Replace("'", "''") + "', '', '');");
+                            "" + idRegFiscal + ", '" + txtCURP.Text.Replace("'", "''") + "');");
                         MessageBox.Show("Datos de la empresa guardados.", "MENSAJE", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     }
                     catch (Exception ex)
