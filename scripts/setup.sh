@@ -11,6 +11,8 @@ lower_case_table_names = 1
 CNF
 if ! mariadb-admin ping >/dev/null 2>&1; then
     service mariadb start >/dev/null
+elif [ "$(mariadb -N -e 'SELECT @@lower_case_table_names')" != 1 ]; then
+    service mariadb restart >/dev/null
 fi
 
 mariadb <<'SQL'
