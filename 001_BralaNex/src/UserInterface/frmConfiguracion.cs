@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using BralaNex.BusinessLogic;
 using BralaNex.DataBase;
-using BralaNex.Properties;
 
 namespace BralaNex.UserInterface
 {
@@ -82,19 +81,12 @@ namespace BralaNex.UserInterface
         /// </summary>
         private T Campo<T>(T control, string nombre, string etiqueta, int fila) where T : Control
         {
-            var label = new Label();
-            label.AutoSize = true;
-            label.BackColor = Color.Transparent;
-            label.Font = new Font("Microsoft Sans Serif", 12F, FontStyle.Bold, GraphicsUnit.Point, 0);
-            label.ForeColor = Color.White;
-            label.Location = new Point(19, 22 + fila * 32);
-            label.Text = etiqueta;
             control.Location = new Point(300, 22 + fila * 32);
             control.Name = nombre;
             control.Size = new Size(300, 20);
             control.TabIndex = fila;
             Controls.Add(control);
-            Controls.Add(label);
+            Controls.Add(Estilo.Etiqueta("", etiqueta, 19, 22 + fila * 32));
             return control;
         }
 
@@ -119,47 +111,20 @@ namespace BralaNex.UserInterface
             txtToleranciaRetardo.KeyPress += new KeyPressEventHandler(Tolerancia_KeyPress);
             txtToleranciaTiempoExtra.KeyPress += new KeyPressEventHandler(Tolerancia_KeyPress);
             txtTiempoLibreCumpleaños.KeyPress += new KeyPressEventHandler(Tolerancia_KeyPress);
-            // 
-            // btnGuardar
-            // 
-            btnGuardar = new Button();
-            btnGuardar.BackgroundImage = Resources.botonMetro112Magenta;
-            btnGuardar.BackgroundImageLayout = ImageLayout.Stretch;
-            btnGuardar.Font = new Font("Microsoft Sans Serif", 12F, FontStyle.Bold, GraphicsUnit.Point, 0);
-            btnGuardar.ForeColor = Color.White;
-            btnGuardar.Location = new Point(488, 380);
-            btnGuardar.Name = "btnGuardar";
-            btnGuardar.Size = new Size(112, 55);
+            btnGuardar = Estilo.Boton("btnGuardar", "Guardar", 488, 380, 112, btnGuardar_Click);
             btnGuardar.TabIndex = 11;
-            btnGuardar.Text = "Guardar";
-            btnGuardar.UseVisualStyleBackColor = true;
-            btnGuardar.Click += new EventHandler(btnGuardar_Click);
-            // 
-            // btnSalir
-            // 
-            btnSalir = new Button();
-            btnSalir.BackgroundImage = Resources.salirMetro;
-            btnSalir.Location = new Point(26, 383);
-            btnSalir.Name = "btnSalir";
-            btnSalir.Size = new Size(50, 50);
+            btnSalir = Estilo.Salir(toolTip1, 26, 383, btnSalir_Click);
             btnSalir.TabIndex = 12;
-            toolTip1.SetToolTip(btnSalir, "Salir");
-            btnSalir.UseVisualStyleBackColor = true;
-            btnSalir.Click += new EventHandler(btnSalir_Click);
             // 
             // frmConfiguracion
             // 
-            AutoScaleDimensions = new SizeF(6F, 13F);
-            AutoScaleMode = AutoScaleMode.Font;
-            BackgroundImage = Resources.puestosFondo;
-            BackgroundImageLayout = ImageLayout.Stretch;
+            Estilo.Ventana(this);
             ClientSize = new Size(620, 450);
             Controls.Add(btnGuardar);
             Controls.Add(btnSalir);
             MaximizeBox = false;
             MinimizeBox = false;
             Name = "frmConfiguracion";
-            StartPosition = FormStartPosition.CenterScreen;
             Text = "Configuración";
             Load += new EventHandler(frmConfiguracion_Load);
             ResumeLayout(false);

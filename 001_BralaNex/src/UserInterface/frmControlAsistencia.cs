@@ -4,7 +4,6 @@ using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using BralaNex.BusinessLogic;
-using BralaNex.Properties;
 using PS_Licencia;
 
 namespace BralaNex.UserInterface
@@ -109,36 +108,6 @@ namespace BralaNex.UserInterface
             base.Dispose(disposing);
         }
 
-        private Label Etiqueta(string nombre, string texto, int y)
-        {
-            var label = new Label();
-            label.AutoSize = true;
-            label.BackColor = Color.Transparent;
-            label.Font = new Font("Microsoft Sans Serif", 12F, FontStyle.Bold, GraphicsUnit.Point, 0);
-            label.ForeColor = Color.White;
-            label.Location = new Point(19, y);
-            label.Name = nombre;
-            label.Text = texto;
-            return label;
-        }
-
-        private Button Boton(string nombre, string texto, int tabIndex, EventHandler clic)
-        {
-            var button = new Button();
-            button.BackgroundImage = Resources.botonMetro112Magenta;
-            button.BackgroundImageLayout = ImageLayout.Stretch;
-            button.Font = new Font("Microsoft Sans Serif", 12F, FontStyle.Bold, GraphicsUnit.Point, 0);
-            button.ForeColor = Color.White;
-            button.Location = new Point(391, 242);
-            button.Name = nombre;
-            button.Size = new Size(112, 55);
-            button.TabIndex = tabIndex;
-            button.Text = texto;
-            button.UseVisualStyleBackColor = true;
-            button.Click += clic;
-            return button;
-        }
-
         private void InitializeComponent()
         {
             components = new Container();
@@ -147,36 +116,37 @@ namespace BralaNex.UserInterface
             // 
             // Licencia
             // 
-            lblSerie = Etiqueta("lblSerie", "Número de serie:", 33);
+            lblSerie = Estilo.Etiqueta("lblSerie", "Número de serie:", 19, 33);
             txtSerie = new TextBox();
             txtSerie.Location = new Point(216, 35);
             txtSerie.Name = "txtSerie";
             txtSerie.ReadOnly = true;
             txtSerie.Size = new Size(287, 20);
             txtSerie.TabIndex = 0;
-            lblLicencia = Etiqueta("lblLicencia", "Licencia:", 75);
+            lblLicencia = Estilo.Etiqueta("lblLicencia", "Licencia:", 19, 75);
             txtLicencia = new TextBox();
             txtLicencia.Location = new Point(216, 75);
             txtLicencia.Name = "txtLicencia";
             txtLicencia.Size = new Size(287, 20);
             txtLicencia.TabIndex = 1;
-            btnAceptar = Boton("btnAceptar", "Aceptar", 2, new EventHandler(btnAceptar_Click));
+            btnAceptar = Estilo.Boton("btnAceptar", "Aceptar", 391, 242, 112, btnAceptar_Click);
+            btnAceptar.TabIndex = 2;
             // 
             // Control de asistencia
             // 
-            lblIdPersona = Etiqueta("lblIdPersona", "Número de empleado:", 33);
+            lblIdPersona = Estilo.Etiqueta("lblIdPersona", "Número de empleado:", 19, 33);
             txtIdPersona = new TextBox();
             txtIdPersona.Location = new Point(216, 35);
             txtIdPersona.Name = "txtIdPersona";
             txtIdPersona.Size = new Size(150, 20);
             txtIdPersona.TabIndex = 3;
-            lblDia = Etiqueta("lblDia", "", 75);
+            lblDia = Estilo.Etiqueta("lblDia", "", 19, 75);
             dtpFecha = new DateTimePicker();
             dtpFecha.Enabled = false;
             dtpFecha.Location = new Point(150, 75);
             dtpFecha.Name = "dtpFecha";
             dtpFecha.Size = new Size(216, 20);
-            lblTipo = Etiqueta("lblTipo", "", 115);
+            lblTipo = Estilo.Etiqueta("lblTipo", "", 19, 115);
             picFoto = new PictureBox();
             picFoto.BackColor = Color.Transparent;
             picFoto.Location = new Point(391, 35);
@@ -184,26 +154,17 @@ namespace BralaNex.UserInterface
             picFoto.Size = new Size(112, 190);
             picFoto.SizeMode = PictureBoxSizeMode.Zoom;
             picFoto.WaitOnLoad = true;
-            btnRegistrar = Boton("btnRegistrar", "Registrar", 4, new EventHandler(btnRegistrar_Click));
+            btnRegistrar = Estilo.Boton("btnRegistrar", "Registrar", 391, 242, 112, btnRegistrar_Click);
+            btnRegistrar.TabIndex = 4;
             // 
             // btnSalir
             // 
-            btnSalir = new Button();
-            btnSalir.BackgroundImage = Resources.salirMetro;
-            btnSalir.Location = new Point(26, 245);
-            btnSalir.Name = "btnSalir";
-            btnSalir.Size = new Size(50, 50);
+            btnSalir = Estilo.Salir(toolTip1, 26, 245, btnSalir_Click);
             btnSalir.TabIndex = 5;
-            toolTip1.SetToolTip(btnSalir, "Salir");
-            btnSalir.UseVisualStyleBackColor = true;
-            btnSalir.Click += new EventHandler(btnSalir_Click);
             // 
             // frmControlAsistencia
             // 
-            AutoScaleDimensions = new SizeF(6F, 13F);
-            AutoScaleMode = AutoScaleMode.Font;
-            BackgroundImage = Resources.puestosFondo;
-            BackgroundImageLayout = ImageLayout.Stretch;
+            Estilo.Ventana(this);
             ClientSize = new Size(516, 311);
             Controls.Add(lblSerie);
             Controls.Add(txtSerie);
@@ -221,7 +182,6 @@ namespace BralaNex.UserInterface
             MaximizeBox = false;
             MinimizeBox = false;
             Name = "frmControlAsistencia";
-            StartPosition = FormStartPosition.CenterScreen;
             Load += new EventHandler(frmControlAsistencia_Load);
             ResumeLayout(false);
             PerformLayout();

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using BralaNex.BusinessLogic;
 using BralaNex.DataBase;
-using BralaNex.Properties;
 
 namespace BralaNex.UserInterface
 {
@@ -94,34 +93,6 @@ namespace BralaNex.UserInterface
             base.Dispose(disposing);
         }
 
-        private Label Etiqueta(string texto, int y)
-        {
-            var label = new Label();
-            label.AutoSize = true;
-            label.BackColor = Color.Transparent;
-            label.Font = new Font("Microsoft Sans Serif", 12F, FontStyle.Bold, GraphicsUnit.Point, 0);
-            label.ForeColor = Color.White;
-            label.Location = new Point(19, y);
-            label.Text = texto;
-            return label;
-        }
-
-        private Button Boton(string nombre, string texto, int x, EventHandler clic)
-        {
-            var boton = new Button();
-            boton.BackgroundImage = Resources.botonMetro112Magenta;
-            boton.BackgroundImageLayout = ImageLayout.Stretch;
-            boton.Font = new Font("Microsoft Sans Serif", 12F, FontStyle.Bold, GraphicsUnit.Point, 0);
-            boton.ForeColor = Color.White;
-            boton.Location = new Point(x, 320);
-            boton.Name = nombre;
-            boton.Size = new Size(112, 55);
-            boton.Text = texto;
-            boton.UseVisualStyleBackColor = true;
-            boton.Click += clic;
-            return boton;
-        }
-
         private void InitializeComponent()
         {
             components = new Container();
@@ -145,8 +116,8 @@ namespace BralaNex.UserInterface
             // 
             // campos
             // 
-            lblId = Etiqueta("Id:", 220);
-            lblNombre = Etiqueta("Nombre:", 255);
+            lblId = Estilo.Etiqueta("", "Id:", 19, 220);
+            lblNombre = Estilo.Etiqueta("", "Nombre:", 19, 255);
             txtId = new TextBox();
             txtId.Location = new Point(120, 220);
             txtId.Name = "txtId";
@@ -161,26 +132,16 @@ namespace BralaNex.UserInterface
             // 
             // botones
             // 
-            btnNuevo = Boton("btnNuevo", "Nuevo", 245, btnNuevo_Click);
+            btnNuevo = Estilo.Boton("btnNuevo", "Nuevo", 245, 320, 112, btnNuevo_Click);
             btnNuevo.TabIndex = 3;
-            btnGuardar = Boton("btnGuardar", "Guardar", 365, btnGuardar_Click);
+            btnGuardar = Estilo.Boton("btnGuardar", "Guardar", 365, 320, 112, btnGuardar_Click);
             btnGuardar.TabIndex = 4;
-            btnSalir = new Button();
-            btnSalir.BackgroundImage = Resources.salirMetro;
-            btnSalir.Location = new Point(26, 323);
-            btnSalir.Name = "btnSalir";
-            btnSalir.Size = new Size(50, 50);
+            btnSalir = Estilo.Salir(toolTip1, 26, 323, btnSalir_Click);
             btnSalir.TabIndex = 5;
-            toolTip1.SetToolTip(btnSalir, "Salir");
-            btnSalir.UseVisualStyleBackColor = true;
-            btnSalir.Click += new EventHandler(btnSalir_Click);
             // 
             // frmDepartamentos
             // 
-            AutoScaleDimensions = new SizeF(6F, 13F);
-            AutoScaleMode = AutoScaleMode.Font;
-            BackgroundImage = Resources.puestosFondo;
-            BackgroundImageLayout = ImageLayout.Stretch;
+            Estilo.Ventana(this);
             ClientSize = new Size(500, 390);
             Controls.Add(dgvDepartamentos);
             Controls.Add(txtId);
@@ -193,7 +154,6 @@ namespace BralaNex.UserInterface
             MaximizeBox = false;
             MinimizeBox = false;
             Name = "frmDepartamentos";
-            StartPosition = FormStartPosition.CenterScreen;
             Text = "Departamentos";
             Load += new EventHandler(frmDepartamentos_Load);
             ResumeLayout(false);

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using BralaNex.BusinessLogic;
 using BralaNex.DataBase;
-using BralaNex.Properties;
 
 namespace BralaNex.UserInterface
 {
@@ -137,61 +136,33 @@ namespace BralaNex.UserInterface
             base.Dispose(disposing);
         }
 
-        private Button BotonMenu(string nombre, string texto, int fila, int columna, EventHandler click)
-        {
-            var boton = new Button();
-            boton.BackgroundImage = Resources.botonMetro112Magenta;
-            boton.BackgroundImageLayout = ImageLayout.Stretch;
-            boton.Font = new Font("Microsoft Sans Serif", 12F, FontStyle.Bold, GraphicsUnit.Point, 0);
-            boton.ForeColor = Color.White;
-            boton.Location = new Point(26 + columna * 240, 26 + fila * 70);
-            boton.Name = nombre;
-            boton.Size = new Size(224, 55);
-            boton.TabIndex = fila * 2 + columna;
-            boton.Text = texto;
-            boton.UseVisualStyleBackColor = true;
-            boton.Click += click;
-            Controls.Add(boton);
-            return boton;
-        }
-
         private void InitializeComponent()
         {
             components = new Container();
             toolTip1 = new ToolTip(components);
             SuspendLayout();
-            btnEmpresa = BotonMenu("btnEmpresa", "Datos de la Empresa", 0, 0, btnEmpresa_Click);
-            btnConfiguracion = BotonMenu("btnConfiguracion", "Configuración", 0, 1, btnConfiguracion_Click);
-            btnPuestos = BotonMenu("btnPuestos", "Puestos y Horarios", 1, 0, btnPuestos_Click);
-            btnAsistencia = BotonMenu("btnAsistencia", "Control de Asistencia", 1, 1, btnAsistencia_Click);
-            btnTipoIncidencias = BotonMenu("btnTipoIncidencias", "Tipos de Incidencia", 2, 0, btnTipoIncidencias_Click);
-            btnDepartamentos = BotonMenu("btnDepartamentos", "Departamentos", 2, 1, btnDepartamentos_Click);
-            btnReportes = BotonMenu("btnReportes", "Reportes", 3, 0, btnReportes_Click);
-            btnRecibos = BotonMenu("btnRecibos", "Recibos", 3, 1, btnRecibos_Click);
-            // 
-            // btnSalir
-            // 
-            btnSalir = new Button();
-            btnSalir.BackgroundImage = Resources.salirMetro;
-            btnSalir.Location = new Point(26, 316);
-            btnSalir.Name = "btnSalir";
-            btnSalir.Size = new Size(50, 50);
-            btnSalir.TabIndex = 8;
-            toolTip1.SetToolTip(btnSalir, "Salir");
-            btnSalir.UseVisualStyleBackColor = true;
-            btnSalir.Click += new EventHandler(btnSalir_Click);
-            Controls.Add(btnSalir);
+            btnEmpresa = Estilo.Boton("btnEmpresa", "Datos de la Empresa", 26, 26, 224, btnEmpresa_Click);
+            btnConfiguracion = Estilo.Boton("btnConfiguracion", "Configuración", 266, 26, 224, btnConfiguracion_Click);
+            btnPuestos = Estilo.Boton("btnPuestos", "Puestos y Horarios", 26, 96, 224, btnPuestos_Click);
+            btnAsistencia = Estilo.Boton("btnAsistencia", "Control de Asistencia", 266, 96, 224, btnAsistencia_Click);
+            btnTipoIncidencias = Estilo.Boton("btnTipoIncidencias", "Tipos de Incidencia", 26, 166, 224, btnTipoIncidencias_Click);
+            btnDepartamentos = Estilo.Boton("btnDepartamentos", "Departamentos", 266, 166, 224, btnDepartamentos_Click);
+            btnReportes = Estilo.Boton("btnReportes", "Reportes", 26, 236, 224, btnReportes_Click);
+            btnRecibos = Estilo.Boton("btnRecibos", "Recibos", 266, 236, 224, btnRecibos_Click);
+            btnSalir = Estilo.Salir(toolTip1, 26, 316, btnSalir_Click);
+            var botones = new[] { btnEmpresa, btnConfiguracion, btnPuestos, btnAsistencia, btnTipoIncidencias, btnDepartamentos, btnReportes, btnRecibos, btnSalir };
+            for (var i = 0; i < botones.Length; i++)
+            {
+                botones[i].TabIndex = i;
+                Controls.Add(botones[i]);
+            }
             // 
             // frmMenu
             // 
-            AutoScaleDimensions = new SizeF(6F, 13F);
-            AutoScaleMode = AutoScaleMode.Font;
-            BackgroundImage = Resources.puestosFondo;
-            BackgroundImageLayout = ImageLayout.Stretch;
+            Estilo.Ventana(this);
             ClientSize = new Size(516, 384);
             MaximizeBox = false;
             Name = "frmMenu";
-            StartPosition = FormStartPosition.CenterScreen;
             Text = "BralaNex";
             Load += new EventHandler(frmMenu_Load);
             ResumeLayout(false);

@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using BralaNex.BusinessLogic;
 using BralaNex.DataBase;
-using BralaNex.Properties;
 
 namespace BralaNex.UserInterface
 {
@@ -210,36 +209,6 @@ namespace BralaNex.UserInterface
             base.Dispose(disposing);
         }
 
-        private Label Etiqueta(string texto, int x, int y)
-        {
-            var label = new Label();
-            label.AutoSize = true;
-            label.BackColor = Color.Transparent;
-            label.Font = new Font("Microsoft Sans Serif", 12F, FontStyle.Bold, GraphicsUnit.Point, 0);
-            label.ForeColor = Color.White;
-            label.Location = new Point(x, y);
-            label.Text = texto;
-            Controls.Add(label);
-            return label;
-        }
-
-        private Button Boton(string nombre, string texto, int x, int y, EventHandler clic)
-        {
-            var boton = new Button();
-            boton.BackgroundImage = Resources.botonMetro112Magenta;
-            boton.BackgroundImageLayout = ImageLayout.Stretch;
-            boton.Font = new Font("Microsoft Sans Serif", 12F, FontStyle.Bold, GraphicsUnit.Point, 0);
-            boton.ForeColor = Color.White;
-            boton.Location = new Point(x, y);
-            boton.Name = nombre;
-            boton.Size = new Size(112, 55);
-            boton.Text = texto;
-            boton.UseVisualStyleBackColor = true;
-            boton.Click += clic;
-            Controls.Add(boton);
-            return boton;
-        }
-
         private void InitializeComponent()
         {
             components = new Container();
@@ -267,14 +236,14 @@ namespace BralaNex.UserInterface
             // 
             // txtNombre, cmbRiesgo
             // 
-            Etiqueta("Puesto:", 340, 20);
+            Controls.Add(Estilo.Etiqueta("", "Puesto:", 340, 20));
             txtNombre = new TextBox();
             txtNombre.Location = new Point(500, 20);
             txtNombre.MaxLength = 40;
             txtNombre.Name = "txtNombre";
             txtNombre.Size = new Size(300, 20);
             Controls.Add(txtNombre);
-            Etiqueta("Clase de riesgo:", 340, 55);
+            Controls.Add(Estilo.Etiqueta("", "Clase de riesgo:", 340, 55));
             cmbRiesgo = new ComboBox();
             cmbRiesgo.DropDownStyle = ComboBoxStyle.DropDownList;
             cmbRiesgo.Location = new Point(500, 55);
@@ -305,40 +274,32 @@ namespace BralaNex.UserInterface
             // 
             // txtPersona, btnPersona
             // 
-            Etiqueta("Persona (Id):", 340, 310);
+            Controls.Add(Estilo.Etiqueta("", "Persona (Id):", 340, 310));
             txtPersona = new TextBox();
             txtPersona.Location = new Point(500, 310);
             txtPersona.MaxLength = 16;
             txtPersona.Name = "txtPersona";
             txtPersona.Size = new Size(150, 20);
             Controls.Add(txtPersona);
-            btnPersona = Boton("btnPersona", "Ver horario", 670, 295, btnPersona_Click);
-            btnNuevo = Boton("btnNuevo", "Nuevo", 613, 425, btnNuevo_Click);
-            btnGuardar = Boton("btnGuardar", "Guardar", 733, 425, btnGuardar_Click);
+            btnPersona = Estilo.Boton("btnPersona", "Ver horario", 670, 295, 112, btnPersona_Click);
+            Controls.Add(btnPersona);
+            btnNuevo = Estilo.Boton("btnNuevo", "Nuevo", 613, 425, 112, btnNuevo_Click);
+            Controls.Add(btnNuevo);
+            btnGuardar = Estilo.Boton("btnGuardar", "Guardar", 733, 425, 112, btnGuardar_Click);
+            Controls.Add(btnGuardar);
             // 
             // btnSalir
             // 
-            btnSalir = new Button();
-            btnSalir.BackgroundImage = Resources.salirMetro;
-            btnSalir.Location = new Point(20, 430);
-            btnSalir.Name = "btnSalir";
-            btnSalir.Size = new Size(50, 50);
-            toolTip1.SetToolTip(btnSalir, "Salir");
-            btnSalir.UseVisualStyleBackColor = true;
-            btnSalir.Click += new EventHandler(btnSalir_Click);
+            btnSalir = Estilo.Salir(toolTip1, 20, 430, btnSalir_Click);
             Controls.Add(btnSalir);
             // 
             // frmPuestos
             // 
-            AutoScaleDimensions = new SizeF(6F, 13F);
-            AutoScaleMode = AutoScaleMode.Font;
-            BackgroundImage = Resources.puestosFondo;
-            BackgroundImageLayout = ImageLayout.Stretch;
+            Estilo.Ventana(this);
             ClientSize = new Size(865, 495);
             MaximizeBox = false;
             MinimizeBox = false;
             Name = "frmPuestos";
-            StartPosition = FormStartPosition.CenterScreen;
             Text = "Puestos y Horarios";
             Load += new EventHandler(frmPuestos_Load);
             ResumeLayout(false);

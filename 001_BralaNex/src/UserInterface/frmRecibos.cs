@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using BralaNex.BusinessLogic;
 using BralaNex.DataBase;
-using BralaNex.Properties;
 
 namespace BralaNex.UserInterface
 {
@@ -155,20 +154,6 @@ namespace BralaNex.UserInterface
             base.Dispose(disposing);
         }
 
-        private Label Etiqueta(string nombre, string texto, int y)
-        {
-            var etiqueta = new Label();
-            etiqueta.AutoSize = true;
-            etiqueta.BackColor = Color.Transparent;
-            etiqueta.Font = new Font("Microsoft Sans Serif", 12F, FontStyle.Bold, GraphicsUnit.Point, 0);
-            etiqueta.ForeColor = Color.White;
-            etiqueta.Location = new Point(19, y);
-            etiqueta.Name = nombre;
-            etiqueta.Text = texto;
-            Controls.Add(etiqueta);
-            return etiqueta;
-        }
-
         private ComboBox Combo(string nombre, int y, int tabIndex)
         {
             var combo = new ComboBox();
@@ -181,38 +166,32 @@ namespace BralaNex.UserInterface
             return combo;
         }
 
-        private Button Boton(string nombre, string texto, int x, int y, int tabIndex, EventHandler click)
-        {
-            var boton = new Button();
-            boton.BackgroundImage = Resources.botonMetro112Magenta;
-            boton.BackgroundImageLayout = ImageLayout.Stretch;
-            boton.Font = new Font("Microsoft Sans Serif", 12F, FontStyle.Bold, GraphicsUnit.Point, 0);
-            boton.ForeColor = Color.White;
-            boton.Location = new Point(x, y);
-            boton.Name = nombre;
-            boton.Size = new Size(155, 55);
-            boton.TabIndex = tabIndex;
-            boton.Text = texto;
-            boton.UseVisualStyleBackColor = true;
-            boton.Click += click;
-            Controls.Add(boton);
-            return boton;
-        }
-
         private void InitializeComponent()
         {
             components = new Container();
             toolTip1 = new ToolTip(components);
             SuspendLayout();
-            lblPeriodo = Etiqueta("lblPeriodo", "Periodo:", 30);
+            lblPeriodo = Estilo.Etiqueta("lblPeriodo", "Periodo:", 19, 30);
+            Controls.Add(lblPeriodo);
             cmbPeriodo = Combo("cmbPeriodo", 30, 0);
-            lblPersona = Etiqueta("lblPersona", "Persona:", 70);
+            lblPersona = Estilo.Etiqueta("lblPersona", "Persona:", 19, 70);
+            Controls.Add(lblPersona);
             cmbPersona = Combo("cmbPersona", 70, 1);
-            btnGuardar = Boton("btnGuardar", "Guardar", 19, 115, 2, btnGuardar_Click);
-            btnRecalcular = Boton("btnRecalcular", "Recalcular", 183, 115, 3, btnRecalcular_Click);
-            btnTimbrar = Boton("btnTimbrar", "Timbrar", 347, 115, 4, btnTimbrar_Click);
-            btnReenviar = Boton("btnReenviar", "Reenviar", 19, 180, 5, btnReenviar_Click);
-            btnRecibos = Boton("btnRecibos", "Ver Recibos", 183, 180, 6, btnRecibos_Click);
+            btnGuardar = Estilo.Boton("btnGuardar", "Guardar", 19, 115, 155, btnGuardar_Click);
+            btnGuardar.TabIndex = 2;
+            Controls.Add(btnGuardar);
+            btnRecalcular = Estilo.Boton("btnRecalcular", "Recalcular", 183, 115, 155, btnRecalcular_Click);
+            btnRecalcular.TabIndex = 3;
+            Controls.Add(btnRecalcular);
+            btnTimbrar = Estilo.Boton("btnTimbrar", "Timbrar", 347, 115, 155, btnTimbrar_Click);
+            btnTimbrar.TabIndex = 4;
+            Controls.Add(btnTimbrar);
+            btnReenviar = Estilo.Boton("btnReenviar", "Reenviar", 19, 180, 155, btnReenviar_Click);
+            btnReenviar.TabIndex = 5;
+            Controls.Add(btnReenviar);
+            btnRecibos = Estilo.Boton("btnRecibos", "Ver Recibos", 183, 180, 155, btnRecibos_Click);
+            btnRecibos.TabIndex = 6;
+            Controls.Add(btnRecibos);
             // 
             // progressBar1
             // 
@@ -225,28 +204,17 @@ namespace BralaNex.UserInterface
             // 
             // btnSalir
             // 
-            btnSalir = new Button();
-            btnSalir.BackgroundImage = Resources.salirMetro;
-            btnSalir.Location = new Point(19, 285);
-            btnSalir.Name = "btnSalir";
-            btnSalir.Size = new Size(50, 50);
+            btnSalir = Estilo.Salir(toolTip1, 19, 285, btnSalir_Click);
             btnSalir.TabIndex = 8;
-            toolTip1.SetToolTip(btnSalir, "Salir");
-            btnSalir.UseVisualStyleBackColor = true;
-            btnSalir.Click += new EventHandler(btnSalir_Click);
             Controls.Add(btnSalir);
             // 
             // frmRecibos
             // 
-            AutoScaleDimensions = new SizeF(6F, 13F);
-            AutoScaleMode = AutoScaleMode.Font;
-            BackgroundImage = Resources.puestosFondo;
-            BackgroundImageLayout = ImageLayout.Stretch;
+            Estilo.Ventana(this);
             ClientSize = new Size(522, 350);
             MaximizeBox = false;
             MinimizeBox = false;
             Name = "frmRecibos";
-            StartPosition = FormStartPosition.CenterScreen;
             Text = "Recibos";
             Load += new EventHandler(frmRecibos_Load);
             ResumeLayout(false);

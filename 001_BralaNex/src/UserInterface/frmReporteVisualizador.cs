@@ -4,7 +4,6 @@ using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
 using BralaNex.BusinessLogic;
-using BralaNex.Properties;
 
 namespace BralaNex.UserInterface
 {
@@ -99,7 +98,6 @@ namespace BralaNex.UserInterface
             components = new Container();
             dgvReporte = new DataGridView();
             dgvDetalle = new DataGridView();
-            btnSalir = new Button();
             toolTip1 = new ToolTip(components);
             SuspendLayout();
             // 
@@ -125,28 +123,18 @@ namespace BralaNex.UserInterface
             // 
             // btnSalir
             // 
-            btnSalir.BackgroundImage = Resources.salirMetro;
-            btnSalir.Location = new Point(12, 532);
-            btnSalir.Name = "btnSalir";
-            btnSalir.Size = new Size(50, 50);
+            btnSalir = Estilo.Salir(toolTip1, 12, 532, btnSalir_Click);
             btnSalir.TabIndex = 2;
-            toolTip1.SetToolTip(btnSalir, "Salir");
-            btnSalir.UseVisualStyleBackColor = true;
-            btnSalir.Click += new EventHandler(btnSalir_Click);
             // 
             // frmReporteVisualizador
             // 
-            AutoScaleDimensions = new SizeF(6F, 13F);
-            AutoScaleMode = AutoScaleMode.Font;
-            BackgroundImage = Resources.puestosFondo;
-            BackgroundImageLayout = ImageLayout.Stretch;
+            Estilo.Ventana(this);
             ClientSize = new Size(900, 594);
             Controls.Add(dgvReporte);
             Controls.Add(dgvDetalle);
             Controls.Add(btnSalir);
             MinimizeBox = false;
             Name = "frmReporteVisualizador";
-            StartPosition = FormStartPosition.CenterScreen;
             Text = "Reporte";
             Load += new EventHandler(frmReporteVisualizador_Load);
             ResumeLayout(false);

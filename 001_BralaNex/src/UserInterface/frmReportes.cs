@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using BralaNex.BusinessLogic;
 using BralaNex.DataBase;
-using BralaNex.Properties;
 
 namespace BralaNex.UserInterface
 {
@@ -132,58 +131,15 @@ namespace BralaNex.UserInterface
             base.Dispose(disposing);
         }
 
-        private Label Etiqueta(string nombre, string texto, int x, int y)
-        {
-            var etiqueta = new Label();
-            etiqueta.AutoSize = true;
-            etiqueta.BackColor = Color.Transparent;
-            etiqueta.Font = new Font("Microsoft Sans Serif", 12F, FontStyle.Bold, GraphicsUnit.Point, 0);
-            etiqueta.ForeColor = Color.White;
-            etiqueta.Location = new Point(x, y);
-            etiqueta.Name = nombre;
-            etiqueta.Text = texto;
-            Controls.Add(etiqueta);
-            return etiqueta;
-        }
-
-        private CheckBox Casilla(string nombre, string texto, int y)
-        {
-            var casilla = new CheckBox();
-            casilla.AutoSize = true;
-            casilla.BackColor = Color.Transparent;
-            casilla.Font = new Font("Microsoft Sans Serif", 12F, FontStyle.Bold, GraphicsUnit.Point, 0);
-            casilla.ForeColor = Color.White;
-            casilla.Location = new Point(22, y);
-            casilla.Name = nombre;
-            casilla.Text = texto;
-            Controls.Add(casilla);
-            return casilla;
-        }
-
-        private Button Boton(string nombre, string texto, int columna, EventHandler click)
-        {
-            var boton = new Button();
-            boton.BackgroundImage = Resources.botonMetro112Magenta;
-            boton.BackgroundImageLayout = ImageLayout.Stretch;
-            boton.Font = new Font("Microsoft Sans Serif", 12F, FontStyle.Bold, GraphicsUnit.Point, 0);
-            boton.ForeColor = Color.White;
-            boton.Location = new Point(22 + columna * 122, 220);
-            boton.Name = nombre;
-            boton.Size = new Size(112, 55);
-            boton.Text = texto;
-            boton.UseVisualStyleBackColor = true;
-            boton.Click += click;
-            Controls.Add(boton);
-            return boton;
-        }
-
         private void InitializeComponent()
         {
             components = new Container();
             toolTip1 = new ToolTip(components);
             SuspendLayout();
-            lblDel = Etiqueta("lblDel", "Del:", 22, 24);
-            lblAl = Etiqueta("lblAl", "Al:", 262, 24);
+            lblDel = Estilo.Etiqueta("lblDel", "Del:", 22, 24);
+            Controls.Add(lblDel);
+            lblAl = Estilo.Etiqueta("lblAl", "Al:", 262, 24);
+            Controls.Add(lblAl);
             // 
             // dtpDel
             // 
@@ -202,9 +158,12 @@ namespace BralaNex.UserInterface
             dtpAl.Name = "dtpAl";
             dtpAl.Size = new Size(170, 20);
             Controls.Add(dtpAl);
-            chkHorario = Casilla("chkHorario", "Horario", 64);
-            chkFamiliares = Casilla("chkFamiliares", "Contactos familiares", 94);
-            chkPIV = Casilla("chkPIV", "Permisos, incapacidades y vacaciones", 124);
+            chkHorario = Estilo.Casilla("chkHorario", "Horario", 22, 64);
+            Controls.Add(chkHorario);
+            chkFamiliares = Estilo.Casilla("chkFamiliares", "Contactos familiares", 22, 94);
+            Controls.Add(chkFamiliares);
+            chkPIV = Estilo.Casilla("chkPIV", "Permisos, incapacidades y vacaciones", 22, 124);
+            Controls.Add(chkPIV);
             // 
             // pbAvance
             // 
@@ -213,34 +172,27 @@ namespace BralaNex.UserInterface
             pbAvance.Name = "pbAvance";
             pbAvance.Size = new Size(472, 23);
             Controls.Add(pbAvance);
-            btnDirectorio = Boton("btnDirectorio", "Directorio", 0, btnDirectorio_Click);
-            btnRegistro = Boton("btnRegistro", "Registros", 1, btnRegistro_Click);
-            btnIncidencias = Boton("btnIncidencias", "Incidencias", 2, btnIncidencias_Click);
-            btnEmpleados = Boton("btnEmpleados", "Empleados", 3, btnEmpleados_Click);
+            btnDirectorio = Estilo.Boton("btnDirectorio", "Directorio", 22, 220, 112, btnDirectorio_Click);
+            Controls.Add(btnDirectorio);
+            btnRegistro = Estilo.Boton("btnRegistro", "Registros", 144, 220, 112, btnRegistro_Click);
+            Controls.Add(btnRegistro);
+            btnIncidencias = Estilo.Boton("btnIncidencias", "Incidencias", 266, 220, 112, btnIncidencias_Click);
+            Controls.Add(btnIncidencias);
+            btnEmpleados = Estilo.Boton("btnEmpleados", "Empleados", 388, 220, 112, btnEmpleados_Click);
+            Controls.Add(btnEmpleados);
             // 
             // btnSalir
             // 
-            btnSalir = new Button();
-            btnSalir.BackgroundImage = Resources.salirMetro;
-            btnSalir.Location = new Point(22, 295);
-            btnSalir.Name = "btnSalir";
-            btnSalir.Size = new Size(50, 50);
-            toolTip1.SetToolTip(btnSalir, "Salir");
-            btnSalir.UseVisualStyleBackColor = true;
-            btnSalir.Click += new EventHandler(btnSalir_Click);
+            btnSalir = Estilo.Salir(toolTip1, 22, 295, btnSalir_Click);
             Controls.Add(btnSalir);
             // 
             // frmReportes
             // 
-            AutoScaleDimensions = new SizeF(6F, 13F);
-            AutoScaleMode = AutoScaleMode.Font;
-            BackgroundImage = Resources.puestosFondo;
-            BackgroundImageLayout = ImageLayout.Stretch;
+            Estilo.Ventana(this);
             ClientSize = new Size(516, 360);
             MaximizeBox = false;
             MinimizeBox = false;
             Name = "frmReportes";
-            StartPosition = FormStartPosition.CenterScreen;
             Text = "Reportes";
             ResumeLayout(false);
             PerformLayout();

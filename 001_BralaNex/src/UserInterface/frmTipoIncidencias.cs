@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using BralaNex.BusinessLogic;
 using BralaNex.DataBase;
-using BralaNex.Properties;
 
 namespace BralaNex.UserInterface
 {
@@ -104,34 +103,6 @@ namespace BralaNex.UserInterface
             base.Dispose(disposing);
         }
 
-        private Label Etiqueta(string texto, int y)
-        {
-            var label = new Label();
-            label.AutoSize = true;
-            label.BackColor = Color.Transparent;
-            label.Font = new Font("Microsoft Sans Serif", 12F, FontStyle.Bold, GraphicsUnit.Point, 0);
-            label.ForeColor = Color.White;
-            label.Location = new Point(19, y);
-            label.Text = texto;
-            return label;
-        }
-
-        private Button Boton(string nombre, string texto, int x, EventHandler clic)
-        {
-            var boton = new Button();
-            boton.BackgroundImage = Resources.botonMetro112Magenta;
-            boton.BackgroundImageLayout = ImageLayout.Stretch;
-            boton.Font = new Font("Microsoft Sans Serif", 12F, FontStyle.Bold, GraphicsUnit.Point, 0);
-            boton.ForeColor = Color.White;
-            boton.Location = new Point(x, 380);
-            boton.Name = nombre;
-            boton.Size = new Size(112, 55);
-            boton.Text = texto;
-            boton.UseVisualStyleBackColor = true;
-            boton.Click += clic;
-            return boton;
-        }
-
         private void InitializeComponent()
         {
             components = new Container();
@@ -155,9 +126,9 @@ namespace BralaNex.UserInterface
             // 
             // campos
             // 
-            lblNombre = Etiqueta("Nombre:", 220);
-            lblTipoIncidencia = Etiqueta("Tipo de incidencia (P/D/O/I):", 255);
-            lblTipo = Etiqueta("Número de tipo:", 290);
+            lblNombre = Estilo.Etiqueta("", "Nombre:", 19, 220);
+            lblTipoIncidencia = Estilo.Etiqueta("", "Tipo de incidencia (P/D/O/I):", 19, 255);
+            lblTipo = Estilo.Etiqueta("", "Número de tipo:", 19, 290);
             txtNombre = new TextBox();
             txtNombre.Location = new Point(300, 220);
             txtNombre.MaxLength = 20;
@@ -176,39 +147,22 @@ namespace BralaNex.UserInterface
             txtTipo.Name = "txtTipo";
             txtTipo.Size = new Size(80, 20);
             txtTipo.TabIndex = 3;
-            chkIntegraSalario = new CheckBox();
-            chkIntegraSalario.AutoSize = true;
-            chkIntegraSalario.BackColor = Color.Transparent;
-            chkIntegraSalario.Font = new Font("Microsoft Sans Serif", 12F, FontStyle.Bold, GraphicsUnit.Point, 0);
-            chkIntegraSalario.ForeColor = Color.White;
-            chkIntegraSalario.Location = new Point(23, 325);
-            chkIntegraSalario.Name = "chkIntegraSalario";
+            chkIntegraSalario = Estilo.Casilla("chkIntegraSalario", "Integra salario base", 23, 325);
             chkIntegraSalario.TabIndex = 4;
-            chkIntegraSalario.Text = "Integra salario base";
             chkIntegraSalario.UseVisualStyleBackColor = false;
             // 
             // botones
             // 
-            btnNuevo = Boton("btnNuevo", "Nuevo", 365, btnNuevo_Click);
+            btnNuevo = Estilo.Boton("btnNuevo", "Nuevo", 365, 380, 112, btnNuevo_Click);
             btnNuevo.TabIndex = 5;
-            btnGuardar = Boton("btnGuardar", "Guardar", 485, btnGuardar_Click);
+            btnGuardar = Estilo.Boton("btnGuardar", "Guardar", 485, 380, 112, btnGuardar_Click);
             btnGuardar.TabIndex = 6;
-            btnSalir = new Button();
-            btnSalir.BackgroundImage = Resources.salirMetro;
-            btnSalir.Location = new Point(26, 383);
-            btnSalir.Name = "btnSalir";
-            btnSalir.Size = new Size(50, 50);
+            btnSalir = Estilo.Salir(toolTip1, 26, 383, btnSalir_Click);
             btnSalir.TabIndex = 7;
-            toolTip1.SetToolTip(btnSalir, "Salir");
-            btnSalir.UseVisualStyleBackColor = true;
-            btnSalir.Click += new EventHandler(btnSalir_Click);
             // 
             // frmTipoIncidencias
             // 
-            AutoScaleDimensions = new SizeF(6F, 13F);
-            AutoScaleMode = AutoScaleMode.Font;
-            BackgroundImage = Resources.puestosFondo;
-            BackgroundImageLayout = ImageLayout.Stretch;
+            Estilo.Ventana(this);
             ClientSize = new Size(620, 450);
             Controls.Add(dgvTipos);
             Controls.Add(txtNombre);
@@ -224,7 +178,6 @@ namespace BralaNex.UserInterface
             MaximizeBox = false;
             MinimizeBox = false;
             Name = "frmTipoIncidencias";
-            StartPosition = FormStartPosition.CenterScreen;
             Text = "Tipos de Incidencia";
             Load += new EventHandler(frmTipoIncidencias_Load);
             ResumeLayout(false);
