@@ -146,7 +146,7 @@ namespace BralaNex.DataBase
             return dtTabla;
         }
 
-        internal bool EjecucionConParametros(string sentencia, params object[] parametros)
+        private bool EjecucionConParametros(string sentencia, params object[] parametros)
         {
             DbCommand cmd = CreaComandoConParametros(sentencia, parametros);
             dbConexion.Open();
