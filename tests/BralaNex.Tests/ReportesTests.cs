@@ -57,6 +57,10 @@ namespace BralaNex.Tests
         public void CadaReporteMuestraLasPersonasYFechasGuardadas()
         {
             Datos();
+            Bd.Ejecuta("INSERT INTO tblrhreferenciaspersonales (ID_PERSONA, NOMBRE_CONTACTO, TEL_CONTACTO, PARENTESCO) VALUES (?, ?, ?, ?)",
+                       "E01", "Luis Pérez", "8187654321", 2);
+            Bd.Ejecuta("INSERT INTO tblrhjustificaciones (ID_EMPLEADO, TIPO_AUSENCIA, INICIO_AUSENCIA, FIN_AUSENCIA, MOTIVO_AUSENCIA) VALUES (?, ?, ?, ?, ?)",
+                       "E01", 2, "2024-03-05", "2024-03-06", "Gripe");
             using (var dialogos = new Dialogos())
             {
                 var reportes = Abre();
@@ -73,9 +77,20 @@ namespace BralaNex.Tests
                     Assert.Equal("Soltero", persona.EstadoCivil);
                     Assert.Equal(2, Detalle(f).Rows.Count);
                     Assert.Equal("Lunes", Detalle(f).Rows[0].Cells["DIA"].Value);
+                    // The contact and the absence are chosen above the same grid.
+                    var tablas = Pantalla.Control<ComboBox>(f, "cboDetalle");
+                    tablas.SelectedItem = "Contacto";
+                    Assert.Equal("Luis Pérez", Assert.Single(Detalle(f).Rows.Cast<DataGridViewRow>()).Cells["NOMBRE_CONTACTO"].Value);
+                    Assert.Equal("Padre", Detalle(f).Rows[0].Cells["RELACION"].Value);
+                    tablas.SelectedItem = "PIV";
+                    Assert.Equal("Gripe", Assert.Single(Detalle(f).Rows.Cast<DataGridViewRow>()).Cells["MOTIVO"].Value);
+                    Assert.Equal("Incapacidad", Detalle(f).Rows[0].Cells["NOMBRE_MOTIVO"].Value);
                     f.Close();
                 });
-                Pantalla.Control<CheckBox>(reportes, "chkHorario").Checked = true;
+                foreach (var casilla in new[] { "chkHorario", "chkFamiliares", "chkPIV" })
+                {
+                    Pantalla.Control<CheckBox>(reportes, casilla).Checked = true;
+                }
                 Pantalla.Clic(reportes, "btnDirectorio");
 
                 dialogos.Al<frmReporteVisualizador>(f =>

@@ -10,7 +10,8 @@ namespace BralaNex.UserInterface
     /// <summary>
     /// Shows a report: the list that clsObjetosDeDatos reads from the report's XML file, or the
     /// receipts table that clsXml.XmlRecibos fills, and below it the report's detail rows (the
-    /// records with their times, the incidences of each day, the schedules).
+    /// records with their times, the incidences of each day, the schedules; for the directory,
+    /// cboDetalle chooses among its schedules, contacts and absences).
     /// </summary>
     public class frmReporteVisualizador : Form
     {
@@ -20,6 +21,8 @@ namespace BralaNex.UserInterface
         public static DataTable dtRecibos;
         private DataGridView dgvReporte;
         private DataGridView dgvDetalle;
+        private ComboBox cboDetalle;
+        private DataSet dsDetalle;
         private Button btnSalir;
         private ToolTip toolTip1;
         private readonly string sReporte;
@@ -68,15 +71,32 @@ namespace BralaNex.UserInterface
                 }
                 if (archivo != null)
                 {
-                    var dsDetalle = new DataSet();
+                    dsDetalle = new DataSet();
                     dsDetalle.ReadXml(archivo);
                     dgvDetalle.DataSource = dsDetalle.Tables[detalle];
+                    foreach (var tabla in new[] { "Horario", "Contacto", "PIV" })
+                    {
+                        if (sReporte == "Directorio" && dsDetalle.Tables.Contains(tabla))
+                        {
+                            cboDetalle.Items.Add(tabla);
+                        }
+                    }
+                    if (cboDetalle.Items.Count > 0)
+                    {
+                        cboDetalle.Visible = true;
+                        cboDetalle.SelectedIndex = 0;
+                    }
                 }
             }
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
             }
+        }
+
+        private void cboDetalle_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            dgvDetalle.DataSource = dsDetalle.Tables[(string)cboDetalle.SelectedItem];
         }
 
         private void btnSalir_Click(object sender, EventArgs e)
@@ -98,6 +118,7 @@ namespace BralaNex.UserInterface
             components = new Container();
             dgvReporte = new DataGridView();
             dgvDetalle = new DataGridView();
+            cboDetalle = new ComboBox();
             toolTip1 = new ToolTip(components);
             SuspendLayout();
             // 
@@ -108,8 +129,18 @@ namespace BralaNex.UserInterface
             dgvReporte.Location = new Point(12, 12);
             dgvReporte.Name = "dgvReporte";
             dgvReporte.ReadOnly = true;
-            dgvReporte.Size = new Size(876, 250);
+            dgvReporte.Size = new Size(876, 219);
             dgvReporte.TabIndex = 0;
+            // 
+            // cboDetalle
+            // 
+            cboDetalle.DropDownStyle = ComboBoxStyle.DropDownList;
+            cboDetalle.Location = new Point(12, 241);
+            cboDetalle.Name = "cboDetalle";
+            cboDetalle.Size = new Size(200, 21);
+            cboDetalle.TabIndex = 3;
+            cboDetalle.Visible = false;
+            cboDetalle.SelectedIndexChanged += new EventHandler(cboDetalle_SelectedIndexChanged);
             // 
             // dgvDetalle
             // 
@@ -132,6 +163,7 @@ namespace BralaNex.UserInterface
             ClientSize = new Size(900, 594);
             Controls.Add(dgvReporte);
             Controls.Add(dgvDetalle);
+            Controls.Add(cboDetalle);
             Controls.Add(btnSalir);
             MinimizeBox = false;
             Name = "frmReporteVisualizador";
