@@ -44,23 +44,24 @@ namespace BralaNex.UserInterface
             {
                 var datos = new clsObjetosDeDatos();
                 var xml = new clsXml();
-                string archivo = null, detalle = null;
+                string archivo = null;
+                string[] detalles = { };
                 switch (sReporte)
                 {
                     case "Directorio":
                         dgvReporte.DataSource = datos.DatosPersona();
                         archivo = xml.sDirectorio;
-                        detalle = "Horario";
+                        detalles = new[] { "Horario", "Contacto", "PIV" };
                         break;
                     case "Registro":
                         dgvReporte.DataSource = datos.DatosDia();
                         archivo = xml.sRegistro;
-                        detalle = "Dia";
+                        detalles = new[] { "Dia" };
                         break;
                     case "Incidencias":
                         dgvReporte.DataSource = datos.DatosIncidencia();
                         archivo = xml.sIncidencia;
-                        detalle = "Control";
+                        detalles = new[] { "Control" };
                         break;
                     case "TipoIncidencias":
                         dgvReporte.DataSource = datos.DatosTipoIncidencia();
@@ -73,17 +74,17 @@ namespace BralaNex.UserInterface
                 {
                     dsDetalle = new DataSet();
                     dsDetalle.ReadXml(archivo);
-                    dgvDetalle.DataSource = dsDetalle.Tables[detalle];
-                    foreach (var tabla in new[] { "Horario", "Contacto", "PIV" })
+                    foreach (var tabla in detalles)
                     {
-                        if (sReporte == "Directorio" && dsDetalle.Tables.Contains(tabla))
+                        if (dsDetalle.Tables.Contains(tabla))
                         {
                             cboDetalle.Items.Add(tabla);
                         }
                     }
                     if (cboDetalle.Items.Count > 0)
                     {
-                        cboDetalle.Visible = true;
+                        // Only the directory has detail tables to choose among.
+                        cboDetalle.Visible = detalles.Length > 1;
                         cboDetalle.SelectedIndex = 0;
                     }
                 }
