@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Windows.Forms;
 using BralaNex.BusinessLogic;
+using BralaNex.DataBase;
 using BralaNex.UserInterface;
 using Xunit;
 
@@ -27,6 +28,25 @@ namespace BralaNex.Tests
             Assert.Equal("1", empresa.Rows[0]["FOLIO_RECIBO"].ToString());
             Assert.Equal("Sueldos y Salarios e Ingresos Asimilados a Salarios", Bd.Valor("SELECT Descripcion FROM tblRegimenFiscal WHERE Id=605"));
             Assert.Equal("0", Bd.Valor("SELECT Id_Regimen_Fiscal FROM tblEmpresa"));
+        }
+
+        /// <summary>
+        /// An older tblincidencias with another primary key: the upgrade fails and says so, and
+        /// the connection is still usable afterwards.
+        /// </summary>
+        [Fact]
+        public void UnaActualizacionFallidaNoDejaLaConexionAbierta()
+        {
+            Bd.Vacia();
+            Bd.Ejecuta("CREATE TABLE tblincidencias (Id int(11) NOT NULL, Persona varchar(16), PRIMARY KEY (Id))");
+            using (var dialogos = new Dialogos())
+            {
+                var menu = Pantalla.Abre(new frmMenu());
+                Assert.Contains("Multiple primary key", Assert.Single(dialogos.Mensajes));
+                Assert.False(Pantalla.Control<Button>(menu, "btnEmpresa").Enabled);
+                menu.Close();
+            }
+            Assert.Equal("0", new clsFuncionesBD().DevuelveUnSoloRegistro("SELECT COUNT(*) FROM tblincidencias"));
         }
 
         [Fact]

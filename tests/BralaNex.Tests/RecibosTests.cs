@@ -91,6 +91,11 @@ namespace BralaNex.Tests
             using (var dialogos = new Dialogos())
             {
                 var recibos = Pantalla.Abre(new frmRecibos());
+                // A header that the database refuses (a column it does not fill) is not saved,
+                // and the next calls still reach the database.
+                Bd.Ejecuta("ALTER TABLE tblRecibosEnc ADD OTRO int NOT NULL");
+                Pantalla.Clic(recibos, "btnGuardar");
+                Bd.Ejecuta("ALTER TABLE tblRecibosEnc DROP OTRO");
                 // Without a saved receipt there is nothing to stamp or to resend.
                 Pantalla.Clic(recibos, "btnTimbrar");
                 Pantalla.Clic(recibos, "btnReenviar");
@@ -98,10 +103,11 @@ namespace BralaNex.Tests
                 Bd.Ejecuta("DELETE FROM tblempresa");
                 Pantalla.Clic(recibos, "btnGuardar");
                 recibos.Close();
-                Assert.Equal(3, dialogos.Mensajes.Count);
-                Assert.Equal("No se timbró el recibo.", dialogos.Mensajes[0]);
-                Assert.Equal("No se reenvió el recibo.", dialogos.Mensajes[1]);
-                Assert.NotEqual("Recibo guardado.", dialogos.Mensajes[2]);
+                Assert.Equal(4, dialogos.Mensajes.Count);
+                Assert.Contains("OTRO", dialogos.Mensajes[0]);
+                Assert.Equal("No se timbró el recibo.", dialogos.Mensajes[1]);
+                Assert.Equal("No se reenvió el recibo.", dialogos.Mensajes[2]);
+                Assert.NotEqual("Recibo guardado.", dialogos.Mensajes[3]);
             }
             Assert.Equal("0", Bd.Valor("SELECT COUNT(*) FROM tblRecibosEnc"));
             Assert.Equal("0", Bd.Valor("SELECT COUNT(*) FROM tblRecibosRen"));

@@ -72,8 +72,14 @@ namespace BralaNex.DataBase
                 DbCommand cmd = dbConexionHist.CreateCommand();
                 cmd.CommandText = cadena;
                 dbConexionHist.Open();
-                DbDataReader dr = cmd.ExecuteReader();
-                dbConexionHist.Close();
+                try
+                {
+                    DbDataReader dr = cmd.ExecuteReader();
+                }
+                finally
+                {
+                    dbConexionHist.Close();
+                }
                 ejecuta = true;
             }
             return ejecuta;
@@ -91,8 +97,14 @@ namespace BralaNex.DataBase
                 DbCommand cmd = dbConexion.CreateCommand();
                 cmd.CommandText = cadena;
                 dbConexion.Open();
-                cmd.ExecuteNonQuery();
-                dbConexion.Close();
+                try
+                {
+                    cmd.ExecuteNonQuery();
+                }
+                finally
+                {
+                    dbConexion.Close();
+                }
                 ejecuta = true;
             }
             return ejecuta;
@@ -150,8 +162,14 @@ namespace BralaNex.DataBase
         {
             DbCommand cmd = CreaComandoConParametros(sentencia, parametros);
             dbConexion.Open();
-            cmd.ExecuteNonQuery();
-            dbConexion.Close();
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                dbConexion.Close();
+            }
             return true;
         }
 
@@ -163,12 +181,18 @@ namespace BralaNex.DataBase
             string valor = "";
             DbCommand cmd = CreaComandoConParametros(sentencia, parametros);
             dbConexion.Open();
-            DbDataReader dr = cmd.ExecuteReader();
-            while (dr.Read())
+            try
             {
-                valor = dr.GetValue(0).ToString();
+                DbDataReader dr = cmd.ExecuteReader();
+                while (dr.Read())
+                {
+                    valor = dr.GetValue(0).ToString();
+                }
             }
-            dbConexion.Close();
+            finally
+            {
+                dbConexion.Close();
+            }
             return valor;
         }
 
@@ -183,12 +207,18 @@ namespace BralaNex.DataBase
             DbCommand cmd = dbConexion.CreateCommand();
             cmd.CommandText = sentencia;
             dbConexion.Open();
-            DbDataReader dr = cmd.ExecuteReader();
-            while (dr.Read())
+            try
             {
-                valor = dr.GetValue(0).ToString();
+                DbDataReader dr = cmd.ExecuteReader();
+                while (dr.Read())
+                {
+                    valor = dr.GetValue(0).ToString();
+                }
             }
-            dbConexion.Close();
+            finally
+            {
+                dbConexion.Close();
+            }
             return valor;
         }
 
@@ -201,12 +231,18 @@ namespace BralaNex.DataBase
             DbCommand cmd = dbGlobal.CreateCommand();
             cmd.CommandText = sentencia;
             dbGlobal.Open();
-            DbDataReader dr = cmd.ExecuteReader();
-            while (dr.Read())
+            try
             {
-                valor = dr.GetValue(0).ToString();
+                DbDataReader dr = cmd.ExecuteReader();
+                while (dr.Read())
+                {
+                    valor = dr.GetValue(0).ToString();
+                }
             }
-            dbGlobal.Close();
+            finally
+            {
+                dbGlobal.Close();
+            }
             return valor;
         }
 
