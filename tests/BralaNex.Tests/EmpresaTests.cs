@@ -35,21 +35,44 @@ namespace BralaNex.Tests
                 Pantalla.Control<TextBox>(forma, "txtRegistro").Text = "B98-76543-21-0";
                 Pantalla.Control<TextBox>(forma, "txtRiesgo").Text = "2.75";
                 Pantalla.Control<TextBox>(forma, "txtCURP").Text = "OAHM900202MDFRRR02";
+                combo.SelectedValue = 612;
                 Pantalla.Clic(forma, "btnGuardar");
                 Assert.Equal("Datos de la empresa guardados.", Assert.Single(dialogos.Mensajes));
                 forma.Close();
 
                 var fila = Bd.Consulta("SELECT Nombre_Empresa, Registro_Patronal, Riesgo_Trabajo, Id_Regimen_Fiscal, CURP FROM tblempresa").Rows.Cast<System.Data.DataRow>().Single();
-                Assert.Equal(new object[] { "Ferretería O'Hara", "B98-76543-21-0", 2.75m, 605, "OAHM900202MDFRRR02" }, fila.ItemArray);
+                Assert.Equal(new object[] { "Ferretería O'Hara", "B98-76543-21-0", 2.75m, 612, "OAHM900202MDFRRR02" }, fila.ItemArray);
 
                 forma = Pantalla.Abre(new DatosEmpresa());
                 Assert.Equal("Ferretería O'Hara", Pantalla.Control<TextBox>(forma, "txtNomEmp").Text);
                 Assert.Equal("B98-76543-21-0", Pantalla.Control<TextBox>(forma, "txtRegistro").Text);
                 Assert.Equal("2.7500", Pantalla.Control<TextBox>(forma, "txtRiesgo").Text);
                 Assert.Equal("OAHM900202MDFRRR02", Pantalla.Control<TextBox>(forma, "txtCURP").Text);
-                Assert.Equal(605, Pantalla.Control<ComboBox>(forma, "cmbRegimenFiscal").SelectedValue);
+                Assert.Equal(612, Pantalla.Control<ComboBox>(forma, "cmbRegimenFiscal").SelectedValue);
                 forma.Close();
             }
+        }
+
+        /// <summary>
+        /// Local mode with no tblempresa row: saving inserts the first one with the regime shown.
+        /// </summary>
+        [Fact]
+        public void EnModoLocalSinEmpresaSeGuardaLaPrimera()
+        {
+            Bd.Nueva();
+            Bd.Ejecuta("DELETE FROM tblempresa");
+            using (var dialogos = new Dialogos())
+            {
+                var forma = Pantalla.Abre(new DatosEmpresa());
+                Assert.Equal("No hay datos a desplegar", Assert.Single(dialogos.Mensajes));
+                Pantalla.Control<TextBox>(forma, "txtNomEmp").Text = "Nueva";
+                Pantalla.Control<TextBox>(forma, "txtRegistro").Text = "C11";
+                Pantalla.Clic(forma, "btnGuardar");
+                forma.Close();
+                Assert.Equal("Datos de la empresa guardados.", dialogos.Mensajes[1]);
+            }
+            var fila = Bd.Consulta("SELECT Nombre_Empresa, Registro_Patronal, Riesgo_Trabajo, Id_Regimen_Fiscal, Licencia FROM tblempresa").Rows.Cast<System.Data.DataRow>().Single();
+            Assert.Equal(new object[] { "Nueva", "C11", 0m, 601, "" }, fila.ItemArray);
         }
 
         [Fact]

@@ -46,8 +46,8 @@ namespace BralaNex.UserInterface
         /// </summary>
         private bool liberar;
         /// <summary>
-        /// Holds the regime read at load. Both INSERT and UPDATE write this value unquoted;
-        /// changing the combo does not change it.
+        /// Holds the regime read at load, or in local mode the one picked in the combo when
+        /// saving. Both INSERT and UPDATE write this value unquoted.
         /// </summary>
         private string idRegFiscal = string.Empty;
         private IContainer components = null;
@@ -161,6 +161,11 @@ namespace BralaNex.UserInterface
             if (txtRegistro.Text.Length > 0 && txtRiesgo.Text.Length > 0 && txtNomEmp.Text != "")
             {
                 var dataTable = dbFuncines.ObtieneDatosParaDataTable("SELECT * FROM tblempresa");
+                // In local mode the combo is bound and gives the regime picked.
+                if (cmbRegimenFiscal.SelectedValue != null)
+                {
+                    idRegFiscal = cmbRegimenFiscal.SelectedValue.ToString();
+                }
 
                 // With no row the record is inserted. Otherwise the UPDATE has no WHERE and sets
                 // the same values on every row.
@@ -173,10 +178,10 @@ namespace BralaNex.UserInterface
                         // Windows locale, so "0.5" is read as one half; unparsable text throws and
                         // is shown by the catch.
                         dbFuncines.FunicionEjecucion(
-                            "INSERT INTO tblempresa (Nombre_Empresa, Registro_Patronal, Integracion_Salario, Riesgo_Trabajo, Id_Regimen_Fiscal, CURP) " +
+                            "INSERT INTO tblempresa (Nombre_Empresa, Registro_Patronal, Integracion_Salario, Riesgo_Trabajo, Id_Regimen_Fiscal, CURP, Licencia, Serie) " +
                             "VALUES ('" + txtNomEmp.Text.Replace("'", "''") + "', '" + txtRegistro.Text.Replace("'", "''") + "', 0, " +
                             decimal.Parse(txtRiesgo.Text, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture) + ", " +
-                            "" + idRegFiscal + ", '" + txtCURP.Text.Replace("'", "''") + "');");
+                            "" + idRegFiscal + ", '" + txtCURP.Text.Replace("'", "''") + "', '', '');");
                         MessageBox.Show("Datos de la empresa guardados.", "MENSAJE", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     }
                     catch (Exception ex)
