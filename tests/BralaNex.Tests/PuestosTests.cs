@@ -34,6 +34,8 @@ namespace BralaNex.Tests
 
                 Pantalla.Control<TextBox>(forma, "txtNombre").Text = "Cajero";
                 Pantalla.Control<ComboBox>(forma, "cmbRiesgo").SelectedIndex = 2;
+                // The picked risk class gives its ClaveDeRiesgo back.
+                Assert.Equal(3, Pantalla.Control<ComboBox>(forma, "cmbRiesgo").SelectedValue);
                 var horario = Pantalla.Control<DataGridView>(forma, "dgvHorario");
                 Assert.Equal("Lunes", horario.Rows[0].Cells["C1"].Value);
                 Assert.Equal("00:00", horario.Rows[6].Cells["C5"].Value);

@@ -206,14 +206,11 @@ namespace BralaNex.BusinessLogic
 
         public void LlenaCombo(ComboBox Datos, DataTable TablaDeDatos, string Filtro,string id)
         {
-            int Cantidad = Convert.ToInt32(TablaDeDatos.Rows.Count.ToString());
-            for (int i = 0; i < Cantidad; i++)
-            {
-                Datos.Items.Add(TablaDeDatos.Rows[i][Filtro].ToString());
-                // ValueMember is reassigned on every pass and ends with the id of the last row.
-                // Items hold only the display text.
-                Datos.ValueMember = TablaDeDatos.Rows[i][id].ToString();
-            }
+            // Bound to the table: each item shows the Filtro column of its row, and SelectedValue
+            // gives that row's id column.
+            Datos.DisplayMember = Filtro;
+            Datos.ValueMember = id;
+            Datos.DataSource = TablaDeDatos;
         }
 
 
