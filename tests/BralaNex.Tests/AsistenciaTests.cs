@@ -131,15 +131,16 @@ namespace BralaNex.Tests
                 Assert.True(funciones.bGuardaRegistro(id, hoy.Add(TimeSpan.Parse(hora)), out tipo));
                 return tipo + ":" + Bd.Valor("SELECT INCIDENCIA FROM tblrhregistros WHERE ID_PERSONA=? AND HORA=?", id, hora);
             };
-            // tipo:incidencia. Late 10 min, overtime 30 min, birthday 60 min more on entries.
+            // tipo:incidencia. Late 10 min, overtime 30 min, birthday 60 min more on entries and exits.
             Assert.Equal("0:0", registra("1", "09:10:00"));
             Assert.Equal("1:2", registra("1", "18:31:00"));
             Assert.Equal("0:1", registra("1", "14:11:00"));
             Assert.Equal("1:0", registra("1", "19:30:00"));
 
             Assert.Equal("0:0", registra("2", "10:10:00"));
-            Assert.Equal("1:0", registra("2", "17:00:00"));
+            Assert.Equal("1:0", registra("2", "18:40:00"));
             Assert.Equal("0:1", registra("2", "15:11:00"));
+            Assert.Equal("1:0", registra("2", "19:45:00"));
 
             // Its schedule is for tomorrow only: no schedule today is incidence 2.
             Assert.Equal("0:2", registra("3", "09:00:00"));

@@ -123,8 +123,9 @@ namespace BralaNex.BusinessLogic
             //Busca el driver relacionado al DNS
             RegistryKey rkODBC = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\ODBC\ODBC.INI\" + clave, true);
 
-            // A missing Driver value converts to an empty string, which matches nothing.
-            string sTextoDSN = Convert.ToString(rkODBC.GetValue("Driver"));
+            // A missing key or Driver value converts to an empty string, which matches nothing.
+            string sTextoDSN = Convert.ToString(rkODBC?.GetValue("Driver"));
+            rkODBC?.Close();
             //Busca en la cadena mostrada la cadena driver y mysql
             string[] sdriver = sTextoDSN.Split(Convert.ToChar(@"\"));
             //Comparamos el valor del driver
@@ -478,13 +479,13 @@ namespace BralaNex.BusinessLogic
                         hora = Convert.ToDateTime(_horarios.Rows[0]["HORA_SALIDA1"].ToString());
                         if (bCumpleaños(IdPersona, dtFecha))//Revisamos si cumple años
                         {
-                            hora = hora.AddMinutes(clsXml.iRetardo-clsXml.iTiempoExtra);//Se incrementa la tolerancia en los minutos del xml
+                            hora = hora.AddMinutes(clsXml.iTiempoExtra+clsXml.iCumpleaños);//Se incrementa la tolerancia en los minutos del xml
                         }
                         else
                         {
-                            // The exit limit is the scheduled exit plus iTiempoExtra minutes.
-                            // Example: exit 18:00 with iTiempoExtra 30 gives incidence 2 only for
-                            // clock-outs after 18:30.
+                            // The exit limit is the scheduled exit plus iTiempoExtra minutes,
+                            // plus iCumpleaños more on the birthday. Example: exit 18:00 with
+                            // iTiempoExtra 30 gives incidence 2 only for clock-outs after 18:30.
                             hora = hora.AddMinutes(clsXml.iTiempoExtra);//Se incrementa la tolerancia en los minutos del xml
                         }
                         if ((dtFecha - hora).TotalMinutes <= 0) //En caso de que el registro se hiciera antes de la hora
@@ -520,7 +521,7 @@ namespace BralaNex.BusinessLogic
                         hora = Convert.ToDateTime(_horarios.Rows[0]["HORA_SALIDA2"].ToString());
                         if (bCumpleaños(IdPersona, dtFecha))//Revisamos si cumple años
                         {
-                            hora = hora.AddMinutes(clsXml.iRetardo-clsXml.iTiempoExtra);//Se incrementa la tolerancia en los minutos del xml
+                            hora = hora.AddMinutes(clsXml.iTiempoExtra+clsXml.iCumpleaños);//Se incrementa la tolerancia en los minutos del xml
                         }
                         else
                         {
