@@ -57,6 +57,9 @@ namespace BralaNex.Tests
         public void CadaReporteMuestraLasPersonasYFechasGuardadas()
         {
             Datos();
+            // Her 30th birthday is tomorrow.
+            var nacimiento = DateTime.Today.AddDays(1).AddYears(-30);
+            Bd.Ejecuta("UPDATE tblrhpersonas SET FECHA_NACIMIENTO=?", nacimiento.ToString("yyyy-MM-dd"));
             Bd.Ejecuta("INSERT INTO tblrhreferenciaspersonales (ID_PERSONA, NOMBRE_CONTACTO, TEL_CONTACTO, PARENTESCO) VALUES (?, ?, ?, ?)",
                        "E01", "Luis Pérez", "8187654321", 2);
             Bd.Ejecuta("INSERT INTO tblrhjustificaciones (ID_EMPLEADO, TIPO_AUSENCIA, INICIO_AUSENCIA, FIN_AUSENCIA, MOTIVO_AUSENCIA) VALUES (?, ?, ?, ?, ?)",
@@ -72,7 +75,8 @@ namespace BralaNex.Tests
                     Assert.Equal("Ana Pérez", persona.Nombre);
                     Assert.Equal("Cajero", persona.Puesto);
                     Assert.Equal("Activo", persona.Estatus);
-                    Assert.Equal("15-07-1990", persona.FechaNacimiento);
+                    Assert.Equal(nacimiento.ToString("dd-MM-yyyy"), persona.FechaNacimiento);
+                    Assert.Equal("29", persona.Edad);
                     Assert.Equal("Juárez # 12 Centro 64000 ", persona.Direccion);
                     Assert.Equal("Soltero", persona.EstadoCivil);
                     Assert.Equal(2, Detalle(f).Rows.Count);
@@ -130,6 +134,14 @@ namespace BralaNex.Tests
         public void LasIncidenciasMarcanRetardoFaltaYDescanso()
         {
             Datos();
+            // E02 has her birthday on Monday 4 March and a schedule on Mondays only, and punches
+            // on Monday and Tuesday.
+            Bd.Ejecuta("INSERT INTO tblrhpersonas (ID_PERSONA, NOMBRE_PERSONA, FECHA_NACIMIENTO, ALERGIAS, IMAGEN_PERFIL) VALUES (?, ?, ?, '', '')",
+                       "E02", "Eva Ruiz", "1985-03-04");
+            Bd.Ejecuta("INSERT INTO tblrhempleados (ID_PERSONA, ID_PUESTO) VALUES (?, ?)", "E02", 7);
+            Bd.Ejecuta("INSERT INTO tblrhhorarios (ID_PERSONA, DIA, HORA_ENTRADA1, HORA_SALIDA1) VALUES (?, 1, ?, ?)", "E02", "08:00:00", "17:00:00");
+            Bd.Ejecuta("INSERT INTO tblrhregistros (ID_PERSONA, FECHA, DIA, HORA, TIPO, INCIDENCIA) VALUES ('E02', '2024-03-04', 1, '08:25:00', 0, 1), " +
+                       "('E02', '2024-03-04', 1, '17:05:00', 1, 0), ('E02', '2024-03-05', 2, '09:00:00', 0, 0), ('E02', '2024-03-05', 2, '18:00:00', 1, 0)");
             // The report must load the 10-minute tolerance from the settings itself.
             clsXml.iRetardo = 0;
             using (var dialogos = new Dialogos())
@@ -139,10 +151,10 @@ namespace BralaNex.Tests
                 dialogos.Al<frmReporteVisualizador>(f =>
                 {
                     visores++;
-                    var persona = Assert.Single((List<clsEnityIncidencia1>)Lista(f));
-                    Assert.Equal("Ana Pérez", persona.Nombre);
-                    Assert.Equal("Cajero", persona.Puesto);
-                    Assert.Equal(3, Detalle(f).Rows.Count);
+                    var personas = (List<clsEnityIncidencia1>)Lista(f);
+                    Assert.Equal(new[] { "Ana Pérez", "Eva Ruiz" }, personas.Select(p => p.Nombre));
+                    Assert.Equal("Cajero", personas[0].Puesto);
+                    Assert.Equal(6, Detalle(f).Rows.Count);
                     f.Close();
                 });
                 Pantalla.Clic(reportes, "btnIncidencias");
@@ -152,15 +164,25 @@ namespace BralaNex.Tests
             }
 
             var controles = XDocument.Load("/" + new clsXml().sIncidencia).Descendants("Control")
-                                     .ToDictionary(c => (string)c.Element("FECHA"));
-            Assert.Equal(3, controles.Count);
-            var lunes = controles["04-03-2024"];
+                                     .ToDictionary(c => (string)c.Element("ID") + " " + (string)c.Element("FECHA"));
+            Assert.Equal(6, controles.Count);
+            var lunes = controles["E01 04-03-2024"];
             Assert.Equal("08:25:00", (string)lunes.Element("ENTRADA"));
             Assert.Equal("Retardo", (string)lunes.Element("INCIDENCIAENTRADA"));
             Assert.Equal("00:15:00", (string)lunes.Element("TIEMPOENTRADA"));
             Assert.Equal("17:05:00", (string)lunes.Element("SALIDA"));
-            Assert.Equal("FALTA INJUSTIFICADA", (string)controles["05-03-2024"].Element("INCIDENCIAENTRADA"));
-            Assert.Equal("DESCANSO", (string)controles["06-03-2024"].Element("INCIDENCIAENTRADA"));
+            Assert.Equal("FALTA INJUSTIFICADA", (string)controles["E01 05-03-2024"].Element("INCIDENCIAENTRADA"));
+            Assert.Equal("DESCANSO", (string)controles["E01 06-03-2024"].Element("INCIDENCIAENTRADA"));
+            // On the punch's date, not today's, E02 has 60 more minutes: entry limit 09:10,
+            // exit reference 16:10.
+            var cumpleaños = controles["E02 04-03-2024"];
+            Assert.Equal("Cumpleaños", (string)cumpleaños.Element("INCIDENCIAENTRADA"));
+            Assert.Equal("-00:45:00", (string)cumpleaños.Element("TIEMPOENTRADA"));
+            Assert.Equal("00:55:00", (string)cumpleaños.Element("TIEMPOSALIDA"));
+            // Without a schedule that day the punches stay, with no time to compare.
+            var martes = controles["E02 05-03-2024"];
+            Assert.Equal(new[] { "09:00:00", "18:00:00", "--:--", "--:--" },
+                         new[] { "ENTRADA", "SALIDA", "TIEMPOENTRADA", "TIEMPOSALIDA" }.Select(e => (string)martes.Element(e)));
         }
     }
 }

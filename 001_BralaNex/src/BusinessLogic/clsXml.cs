@@ -52,6 +52,7 @@ namespace BralaNex.BusinessLogic
         internal String sRegistro = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase).Substring(6) + Path.DirectorySeparatorChar + "Registro.xml";
         internal String sIncidencia = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase).Substring(6) + Path.DirectorySeparatorChar + "Incidencia.xml";
         internal String sTipoIncidencia = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase).Substring(6) + Path.DirectorySeparatorChar + "TipoIncidencia.xml";
+        internal String sRecibos = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase).Substring(6) + Path.DirectorySeparatorChar + "Recibos.xml";
 
         //Variables de tolerancias
         internal static int iRetardo=0, iTiempoExtra=0, iCumpleaños=0;
@@ -301,8 +302,8 @@ namespace BralaNex.BusinessLogic
                 // Convert.ToDateTime throws on a null birth date, so every employee needs one.
                 DateTime dtNac = Convert.ToDateTime(dtEmpleados.Rows[i]["FECHA_NACIMIENTO"]);
                 NACIMIENTO.InnerText = dtNac.ToString("dd-MM-yyyy");
-                // Age is the difference in calendar years only; month and day are ignored.
-                EDAD.InnerText = (DateTime.Now.Year - dtNac.Year).ToString();
+                // Age in whole years: one less while this year's birthday has not come yet.
+                EDAD.InnerText = (DateTime.Now.Year - dtNac.Year - (DateTime.Today < dtNac.AddYears(DateTime.Now.Year - dtNac.Year) ? 1 : 0)).ToString();
                 DataTable dtDomicilio = bdfunciones.ObtieneDatosParaDataTable("SELECT * FROM tblRHDomicilios WHERE ID_DOMICILIO=" + dtEmpleados.Rows[i]["DOMICILIO_PERSONA"].ToString());
                 // Rows[0] requires an address row for DOMICILIO_PERSONA; without one, an
                 // IndexOutOfRangeException ends the export.
@@ -430,7 +431,7 @@ namespace BralaNex.BusinessLogic
                     }
                 }
                 #endregion
-                barra.Value = progressInicio + (dtEmpleados.Rows.Count / 90);
+                barra.Value = progressInicio + ((i + 1) * 90 / dtEmpleados.Rows.Count);
                 barra.Refresh();
             }
 
@@ -651,7 +652,7 @@ namespace BralaNex.BusinessLogic
                                     // parsed.
                                     ENTRADA.InnerText= dtDatos.Rows[a]["HORA"].ToString();
                                     //EVALUACION DE CUMPLEAÑOS
-                                    if(funciones.bCumpleaños(dtEmpleados.Rows[i]["ID_PERSONA"].ToString(),Convert.ToDateTime(dtDatos.Rows[a]["HORA"].ToString())))
+                                    if(funciones.bCumpleaños(dtEmpleados.Rows[i]["ID_PERSONA"].ToString(), afecharegistro))
                                     {
                                         INCIDENCIA.InnerText = "Cumpleaños";
                                     }
@@ -666,14 +667,14 @@ namespace BralaNex.BusinessLogic
                                         case 0:
                                             horaEntrada = bdfunciones.DevuelveUnSoloRegistro("SELECT HORA_ENTRADA1 FROM tblRHhorarios WHERE ID_PERSONA='" +
                                                           dtEmpleados.Rows[i]["ID_PERSONA"].ToString() + "' AND DIA=" + dtDatos.Rows[a]["DIA"].ToString());
-                                            // A schedule value of exactly "00:00:00" means there
-                                            // is no time for this slot, so no lateness is
-                                            // computed. A schedule at midnight therefore cannot be
-                                            // evaluated.
-                                            if (horaEntrada != "00:00:00")
+                                            // A schedule value of exactly "00:00:00", or none
+                                            // when the day has no schedule row, means there is no
+                                            // time for this slot, so no lateness is computed. A
+                                            // schedule at midnight therefore cannot be evaluated.
+                                            if (horaEntrada != "00:00:00" && horaEntrada != "")
                                             {
                                                 horario = Convert.ToDateTime(horaEntrada);
-                                                if(funciones.bCumpleaños(dtEmpleados.Rows[i]["ID_PERSONA"].ToString(),Convert.ToDateTime(dtDatos.Rows[a]["HORA"].ToString())))
+                                                if(funciones.bCumpleaños(dtEmpleados.Rows[i]["ID_PERSONA"].ToString(), afecharegistro))
                                                 {
                                                     // A birthday widens the entry allowance by
                                                     // iCumpleaños minutes. Example: TOL_CUMPLE 1 adds 60
@@ -700,10 +701,10 @@ namespace BralaNex.BusinessLogic
                                         case 2:
                                             string horaEntrada2 = bdfunciones.DevuelveUnSoloRegistro("SELECT HORA_ENTRADA2 FROM tblRHhorarios WHERE ID_PERSONA='" +
                                                             dtEmpleados.Rows[i]["ID_PERSONA"].ToString() + "' AND DIA=" + dtDatos.Rows[a]["DIA"].ToString());
-                                            if (horaEntrada2 != "00:00:00")
+                                            if (horaEntrada2 != "00:00:00" && horaEntrada2 != "")
                                             {
                                                 horario = Convert.ToDateTime(horaEntrada2);
-                                                if (funciones.bCumpleaños(dtEmpleados.Rows[i]["ID_PERSONA"].ToString(), Convert.ToDateTime(dtDatos.Rows[a]["HORA"].ToString())))
+                                                if (funciones.bCumpleaños(dtEmpleados.Rows[i]["ID_PERSONA"].ToString(), afecharegistro))
                                                 {
                                                     horario = horario.AddMinutes(iRetardo+iCumpleaños);
                                                 }
@@ -745,10 +746,10 @@ namespace BralaNex.BusinessLogic
                                         case 0:
                                             horaSalida1 = bdfunciones.DevuelveUnSoloRegistro("SELECT HORA_SALIDA1 FROM tblRHhorarios WHERE ID_PERSONA='" +
                                                           dtEmpleados.Rows[i]["ID_PERSONA"].ToString() + "' AND DIA=" + dtDatos.Rows[a+1]["DIA"].ToString());
-                                            if (horaSalida1 != "00:00:00")
+                                            if (horaSalida1 != "00:00:00" && horaSalida1 != "")
                                             {
                                                 horario = Convert.ToDateTime(horaSalida1);
-                                                if (funciones.bCumpleaños(dtEmpleados.Rows[i]["ID_PERSONA"].ToString(), Convert.ToDateTime(dtDatos.Rows[a+1]["HORA"].ToString())))
+                                                if (funciones.bCumpleaños(dtEmpleados.Rows[i]["ID_PERSONA"].ToString(), afecharegistro))
                                                 {
                                                     // For exits the birthday allowance is subtracted,
                                                     // not added. Example: exit 17:00, iRetardo 10,
@@ -770,10 +771,10 @@ namespace BralaNex.BusinessLogic
                                         case 2:
                                             horaSalida2 = bdfunciones.DevuelveUnSoloRegistro("SELECT HORA_SALIDA2 FROM tblRHhorarios WHERE ID_PERSONA='" +
                                                             dtEmpleados.Rows[i]["ID_PERSONA"].ToString() + "' AND DIA=" + dtDatos.Rows[a+1]["DIA"].ToString());
-                                            if (horaSalida2 != "00:00:00")
+                                            if (horaSalida2 != "00:00:00" && horaSalida2 != "")
                                             {
                                                 horario = Convert.ToDateTime(horaSalida2);
-                                                if (funciones.bCumpleaños(dtEmpleados.Rows[i]["ID_PERSONA"].ToString(), Convert.ToDateTime(dtDatos.Rows[a+1]["HORA"].ToString())))
+                                                if (funciones.bCumpleaños(dtEmpleados.Rows[i]["ID_PERSONA"].ToString(), afecharegistro))
                                                 {
                                                     horario = horario.AddMinutes(iRetardo-iCumpleaños);
                                                 }
@@ -968,12 +969,12 @@ namespace BralaNex.BusinessLogic
             BralaNex.Reports.Recibo.XML = new XmlDocument();
 
             //Se crea el archivo xml
-            XmlTextWriter tWrite = new XmlTextWriter(sIncidencia, System.Text.Encoding.UTF8);
+            XmlTextWriter tWrite = new XmlTextWriter(sRecibos, System.Text.Encoding.UTF8);
             tWrite.Formatting = Formatting.Indented;
             tWrite.WriteProcessingInstruction("xml", "version='1.0' encoding='UTF-8'");
             tWrite.WriteStartElement("Recibos");
             tWrite.Close();
-            BralaNex.Reports.Recibo.XML.Load(sIncidencia);
+            BralaNex.Reports.Recibo.XML.Load(sRecibos);
             barra.Value = progressinicio;
             barra.PerformStep();
 
