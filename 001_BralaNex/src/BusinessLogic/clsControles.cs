@@ -207,10 +207,11 @@ namespace BralaNex.BusinessLogic
         public void LlenaCombo(ComboBox Datos, DataTable TablaDeDatos, string Filtro,string id)
         {
             // Bound to the table: each item shows the Filtro column of its row, and SelectedValue
-            // gives that row's id column.
+            // gives that row's id column. As before, nothing is picked at first.
             Datos.DisplayMember = Filtro;
             Datos.ValueMember = id;
             Datos.DataSource = TablaDeDatos;
+            Datos.SelectedIndex = -1;
         }
 
 
