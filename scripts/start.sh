@@ -8,4 +8,4 @@ dotnet build "$root/BralaNex.slnx" -nologo -v q
 bash "$root/scripts/setup.sh"
 source "$root/scripts/servicios.sh"
 cd /
-exec mono "$root/001_BralaNex/bin/Debug/net48/BralaNex.exe"
+exec mono "$root/BralaNex/bin/Debug/net48/BralaNex.exe"
