@@ -91,12 +91,12 @@ namespace BralaNex.BusinessLogic
             XmlDocument XmlDireccion = new XmlDocument();
             XmlDireccion.Load(Xml.sRegistro);
             XmlNodeList lis;
-            XmlNodeList XmlDirectorio = XmlDireccion.GetElementsByTagName("DatosRegistro");
-            int f = XmlDirectorio.Count;
+            XmlNodeList XmlDatosRegistro = XmlDireccion.GetElementsByTagName("DatosRegistro");
+            int f = XmlDatosRegistro.Count;
             List<clsEnityRegistro1> L = new List<clsEnityRegistro1>();
             for (int i = 0; i < f; i++)
             {
-                lis = ((XmlElement)XmlDirectorio[i]).GetElementsByTagName("Dia");
+                lis = ((XmlElement)XmlDatosRegistro[i]).GetElementsByTagName("Dia");
                 foreach (XmlElement listas in lis)
                 {
                     XmlNodeList lisFecha = listas.GetElementsByTagName("FECHA");
@@ -132,33 +132,33 @@ namespace BralaNex.BusinessLogic
             XmlDocument XmlDireccion = new XmlDocument();
             XmlDireccion.Load(Xml.sIncidencia);
             XmlNodeList lis;
-            XmlNodeList XmlDirectorio = XmlDireccion.GetElementsByTagName("DatosControl");
-            int f = XmlDirectorio.Count;
+            XmlNodeList XmlDatosControl = XmlDireccion.GetElementsByTagName("DatosControl");
+            int f = XmlDatosControl.Count;
             List<clsEnityIncidencia1> L = new List<clsEnityIncidencia1>();
             for (int i = 0; i < f; i++)
             {
-                lis = ((XmlElement)XmlDirectorio[i]).GetElementsByTagName("Control");
+                lis = ((XmlElement)XmlDatosControl[i]).GetElementsByTagName("Control");
                 foreach (XmlElement listas in lis)
                 {
-                    XmlNodeList lisDepartamento = listas.GetElementsByTagName("ID");
-                    XmlNodeList lisPersona = listas.GetElementsByTagName("NOMBRE");
+                    XmlNodeList lisId = listas.GetElementsByTagName("ID");
+                    XmlNodeList lisNombre = listas.GetElementsByTagName("NOMBRE");
                     XmlNodeList lisPuesto = listas.GetElementsByTagName("PUESTO");
 
                     // Consecutive repeats are skipped by ID, so IDs 5, 5, 7, 5 give three rows.
                     // For a run of the same ID, the first entry's NOMBRE and PUESTO are kept and
                     // the rest are dropped.
-                    if (val != lisDepartamento[0].InnerText)
+                    if (val != lisId[0].InnerText)
                     {
                         L.Add(new clsEnityIncidencia1()
                         {
-                            Id = lisDepartamento[0].InnerText,
-                            Nombre = lisPersona[0].InnerText,
+                            Id = lisId[0].InnerText,
+                            Nombre = lisNombre[0].InnerText,
                             Puesto = lisPuesto[0].InnerText
                         });
-                        val = lisDepartamento[0].InnerText;
+                        val = lisId[0].InnerText;
                         DataRow row = clsFunciones.dtIncidencia.NewRow();
                         row[0] = val;
-                        row[1] = lisPersona[0].InnerText;
+                        row[1] = lisNombre[0].InnerText;
                         row[2] = lisPuesto[0].InnerText;
                         // Cells follow the order the columns were added: ID, NOMBRE, PUESTO.
                         clsFunciones.dtIncidencia.Rows.Add(row);
@@ -179,31 +179,31 @@ namespace BralaNex.BusinessLogic
             XmlDocument XmlDireccion = new XmlDocument();
             XmlDireccion.Load(Xml.sTipoIncidencia);
             XmlNodeList lis;
-            XmlNodeList XmlDirectorio = XmlDireccion.GetElementsByTagName("TipoIncidencia");
-            int f = XmlDirectorio.Count;
+            XmlNodeList XmlTiposIncidencia = XmlDireccion.GetElementsByTagName("TipoIncidencia");
+            int f = XmlTiposIncidencia.Count;
             List<clsTipoIncidencia> L = new List<clsTipoIncidencia>();
             for (int i = 0; i < f; i++)
             {
                 // Types are read from Control elements inside TipoIncidencia. The incident file
                 // uses the same child tag name.
-                lis = ((XmlElement)XmlDirectorio[i]).GetElementsByTagName("Control");
+                lis = ((XmlElement)XmlTiposIncidencia[i]).GetElementsByTagName("Control");
                 foreach (XmlElement listas in lis)
                 {
-                    XmlNodeList lisDepartamento = listas.GetElementsByTagName("ID");
-                    XmlNodeList lisPersona = listas.GetElementsByTagName("NOMBRE");
+                    XmlNodeList lisId = listas.GetElementsByTagName("ID");
+                    XmlNodeList lisNombre = listas.GetElementsByTagName("NOMBRE");
 
                     // Consecutive repeated IDs are skipped by the same rule as in DatosIncidencia.
-                    if (val != lisDepartamento[0].InnerText)
+                    if (val != lisId[0].InnerText)
                     {
                         L.Add(new clsTipoIncidencia()
                         {
-                            Id = lisDepartamento[0].InnerText,
-                            Nombre = lisPersona[0].InnerText
+                            Id = lisId[0].InnerText,
+                            Nombre = lisNombre[0].InnerText
                         });
-                        val = lisDepartamento[0].InnerText;
+                        val = lisId[0].InnerText;
                         DataRow row = clsFunciones.dtTiposIncidencia.NewRow();
                         row[0] = val;
-                        row[1] = lisPersona[0].InnerText;
+                        row[1] = lisNombre[0].InnerText;
                         clsFunciones.dtTiposIncidencia.Rows.Add(row);
                     }
                 }

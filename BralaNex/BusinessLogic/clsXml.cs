@@ -186,7 +186,7 @@ namespace BralaNex.BusinessLogic
                 XmlNodeList nlTOL_RETARDO = xdatotemp.GetElementsByTagName("TOL_RETARDO");
                 XmlNodeList nlTOL_EXTRA = xdatotemp.GetElementsByTagName("TOL_EXTRA");
                 XmlNodeList nlTOL_CUMPLE = xdatotemp.GetElementsByTagName("TOL_CUMPLE");
-                XmlNodeList nlTOL_CONTRASENA = xdatotemp.GetElementsByTagName("CONTRASEÑA");
+                XmlNodeList nlCONTRASENA = xdatotemp.GetElementsByTagName("CONTRASEÑA");
 
                 XmlNodeList nlLogo = xdatotemp.GetElementsByTagName("LOGO");
                 XmlNodeList nlSucursal = xdatotemp.GetElementsByTagName("SUCURSAL");
@@ -207,7 +207,7 @@ namespace BralaNex.BusinessLogic
                 dr["TOL_RETARDO"] = nlTOL_RETARDO[i].InnerText;
                 dr["TOL_EXTRA"] = nlTOL_EXTRA[i].InnerText;
                 dr["TOL_CUMPLE"] = nlTOL_CUMPLE[i].InnerText;
-                dr["CONTRASEÑA"] = nlTOL_CONTRASENA[i].InnerText;
+                dr["CONTRASEÑA"] = nlCONTRASENA[i].InnerText;
 
                 dr["LOGO"] = nlLogo[i].InnerText;
                 dr["SUCURSAL"] = nlSucursal[i].InnerText;
@@ -619,8 +619,8 @@ namespace BralaNex.BusinessLogic
                                 XmlElement FECHA = doc.CreateElement("FECHA");
                                 XmlElement ENTRADA = doc.CreateElement("ENTRADA");
                                 XmlElement SALIDA = doc.CreateElement("SALIDA");
-                                XmlElement INCIDENCIA = doc.CreateElement("INCIDENCIAENTRADA");
-                                XmlElement INCIDENCIAS = doc.CreateElement("INCIDENCIASALIDA");
+                                XmlElement INCIDENCIAENTRADA = doc.CreateElement("INCIDENCIAENTRADA");
+                                XmlElement INCIDENCIASALIDA = doc.CreateElement("INCIDENCIASALIDA");
                                 XmlElement TIEMPOENTRADA = doc.CreateElement("TIEMPOENTRADA");
                                 XmlElement TIEMPOSALIDA = doc.CreateElement("TIEMPOSALIDA");
 
@@ -630,8 +630,8 @@ namespace BralaNex.BusinessLogic
                                 xmlControl.AppendChild(FECHA);
                                 xmlControl.AppendChild(ENTRADA);
                                 xmlControl.AppendChild(SALIDA);
-                                xmlControl.AppendChild(INCIDENCIA);
-                                xmlControl.AppendChild(INCIDENCIAS);
+                                xmlControl.AppendChild(INCIDENCIAENTRADA);
+                                xmlControl.AppendChild(INCIDENCIASALIDA);
                                 xmlControl.AppendChild(TIEMPOENTRADA);
                                 xmlControl.AppendChild(TIEMPOSALIDA);
                                 ID.InnerText = dtEmpleados.Rows[i]["ID_PERSONA"].ToString();
@@ -654,11 +654,11 @@ namespace BralaNex.BusinessLogic
                                     //EVALUACION DE CUMPLEAÑOS
                                     if(funciones.bCumpleaños(dtEmpleados.Rows[i]["ID_PERSONA"].ToString(), afecharegistro))
                                     {
-                                        INCIDENCIA.InnerText = "Cumpleaños";
+                                        INCIDENCIAENTRADA.InnerText = "Cumpleaños";
                                     }
                                     else
                                     {
-                                        INCIDENCIA.InnerText = bdfunciones.DevuelveUnSoloRegistro("SELECT NOMBRE_INCIDENCIA FROM tblRHTipoincidencias WHERE ID_INCIDENCIA=" + dtDatos.Rows[a]["INCIDENCIA"].ToString());                      
+                                        INCIDENCIAENTRADA.InnerText = bdfunciones.DevuelveUnSoloRegistro("SELECT NOMBRE_INCIDENCIA FROM tblRHTipoincidencias WHERE ID_INCIDENCIA=" + dtDatos.Rows[a]["INCIDENCIA"].ToString());                      
                                     }
                                     //EVALUACION DE TIEMPO
                                      string horaEntrada="";
@@ -727,7 +727,7 @@ namespace BralaNex.BusinessLogic
                                 catch(Exception ex)
                                 {
                                     ENTRADA.InnerText = "--:--";
-                                    INCIDENCIA.InnerText = "No hay registro de entrada";
+                                    INCIDENCIAENTRADA.InnerText = "No hay registro de entrada";
                                     TIEMPOENTRADA.InnerText = "--:--";
                                 }
                                 //EVALUACION DE SALIDA
@@ -737,7 +737,7 @@ namespace BralaNex.BusinessLogic
                                     // The indexer then throws, and the catch marks the exit as
                                     // missing while the entry is kept.
                                     SALIDA.InnerText = dtDatos.Rows[a + 1]["HORA"].ToString();
-                                    INCIDENCIAS.InnerText = bdfunciones.DevuelveUnSoloRegistro("SELECT NOMBRE_INCIDENCIA FROM tblRHTipoincidencias WHERE ID_INCIDENCIA=" + dtDatos.Rows[a+1]["INCIDENCIA"].ToString());
+                                    INCIDENCIASALIDA.InnerText = bdfunciones.DevuelveUnSoloRegistro("SELECT NOMBRE_INCIDENCIA FROM tblRHTipoincidencias WHERE ID_INCIDENCIA=" + dtDatos.Rows[a+1]["INCIDENCIA"].ToString());
                                     //EVALUACION DE TIEMPO
                                     string horaSalida1 = "";
                                     string horaSalida2="";
@@ -799,7 +799,7 @@ namespace BralaNex.BusinessLogic
                                 catch(Exception ex)
                                 {
                                     SALIDA.InnerText = "--:--";
-                                    INCIDENCIAS.InnerText = "No hay registro de salida";
+                                    INCIDENCIASALIDA.InnerText = "No hay registro de salida";
                                     TIEMPOSALIDA.InnerText = "--:--";
                                 }
 
@@ -823,8 +823,8 @@ namespace BralaNex.BusinessLogic
                             XmlElement FECHA = doc.CreateElement("FECHA");
                             XmlElement ENTRADA = doc.CreateElement("ENTRADA");
                             XmlElement SALIDA = doc.CreateElement("SALIDA");
-                            XmlElement INCIDENCIA = doc.CreateElement("INCIDENCIAENTRADA");
-                            XmlElement INCIDENCIAS = doc.CreateElement("INCIDENCIASALIDA");
+                            XmlElement INCIDENCIAENTRADA = doc.CreateElement("INCIDENCIAENTRADA");
+                            XmlElement INCIDENCIASALIDA = doc.CreateElement("INCIDENCIASALIDA");
                             XmlElement TIEMPOENTRADA = doc.CreateElement("TIEMPOENTRADA");
                             XmlElement TIEMPOSALIDA = doc.CreateElement("TIEMPOSALIDA");
 
@@ -834,8 +834,8 @@ namespace BralaNex.BusinessLogic
                             xmlControl.AppendChild(FECHA);
                             xmlControl.AppendChild(ENTRADA);
                             xmlControl.AppendChild(SALIDA);
-                            xmlControl.AppendChild(INCIDENCIA);
-                            xmlControl.AppendChild(INCIDENCIAS);
+                            xmlControl.AppendChild(INCIDENCIAENTRADA);
+                            xmlControl.AppendChild(INCIDENCIASALIDA);
                             xmlControl.AppendChild(TIEMPOENTRADA);
                             xmlControl.AppendChild(TIEMPOSALIDA);
                             ID.InnerText = dtEmpleados.Rows[i]["ID_PERSONA"].ToString();
@@ -852,8 +852,8 @@ namespace BralaNex.BusinessLogic
 
                             if (funciones.bCumpleaños(dtEmpleados.Rows[i]["ID_PERSONA"].ToString(), afecharegistro))
                             {
-                                INCIDENCIA.InnerText = "Cumpleaños";
-                                INCIDENCIAS.InnerText = "Cumpleaños";
+                                INCIDENCIAENTRADA.InnerText = "Cumpleaños";
+                                INCIDENCIASALIDA.InnerText = "Cumpleaños";
                             }
                             else
                             {
@@ -872,27 +872,27 @@ namespace BralaNex.BusinessLogic
                                     // any other text is shown as it is.
                                     if (sTipoJustificacion == "")
                                     {
-                                        INCIDENCIA.InnerText = "FALTA INJUSTIFICADA";
-                                        INCIDENCIAS.InnerText = "FALTA INJUSTIFICADA";
+                                        INCIDENCIAENTRADA.InnerText = "FALTA INJUSTIFICADA";
+                                        INCIDENCIASALIDA.InnerText = "FALTA INJUSTIFICADA";
                                     }
                                     else if (int.TryParse(sTipoJustificacion, out iTipoJustificacion))
                                     {
                                         // Enum.GetName returns null for a number that is not
                                         // defined in eJustificacion.
-                                        INCIDENCIA.InnerText = Enum.GetName(typeof(eJustificacion), iTipoJustificacion);
-                                        INCIDENCIAS.InnerText = Enum.GetName(typeof(eJustificacion), iTipoJustificacion);
+                                        INCIDENCIAENTRADA.InnerText = Enum.GetName(typeof(eJustificacion), iTipoJustificacion);
+                                        INCIDENCIASALIDA.InnerText = Enum.GetName(typeof(eJustificacion), iTipoJustificacion);
                                     }
                                     else
                                     {
-                                        INCIDENCIA.InnerText = sTipoJustificacion;
-                                        INCIDENCIAS.InnerText = sTipoJustificacion;
+                                        INCIDENCIAENTRADA.InnerText = sTipoJustificacion;
+                                        INCIDENCIASALIDA.InnerText = sTipoJustificacion;
                                     }
 
                                 }
                                 else
                                 {
-                                    INCIDENCIA.InnerText = "DESCANSO";
-                                    INCIDENCIAS.InnerText = "DESCANSO";
+                                    INCIDENCIAENTRADA.InnerText = "DESCANSO";
+                                    INCIDENCIASALIDA.InnerText = "DESCANSO";
                                 }
                                
                             }
@@ -992,7 +992,7 @@ namespace BralaNex.BusinessLogic
 
             for (int i = 0; i < dtEmpleados.Rows.Count; i++)
             {
-                string iID="";
+                string sID="";
                 string sNombre="";
                 string sFolio = "";
                 string sFecha="";
@@ -1003,7 +1003,7 @@ namespace BralaNex.BusinessLogic
                 decimal Percepcion = 0;
                 decimal Deduccion = 0;
 
-                iID = dtEmpleados.Rows[i]["ID_PERSONA"].ToString();
+                sID = dtEmpleados.Rows[i]["ID_PERSONA"].ToString();
                 string sNombreBD = bdfunciones.DevuelveUnSoloRegistro("SELECT NOMBRE_PERSONA FROM tblRHPersonas WHERE ID_PERSONA='" + dtEmpleados.Rows[i]["ID_PERSONA"].ToString() + "'");
                 sNombre = sNombreBD;
                 sFolio = dtEmpleados.Rows[i]["FOLIO_RECIBO"].ToString();
@@ -1034,7 +1034,7 @@ namespace BralaNex.BusinessLogic
                 }
                 
 
-                BralaNex.UserInterface.frmReporteVisualizador.dtRecibos.Rows.Add(iID, sNombre, sFolio, sFecha, sEstatus, sMensaje, sNeto);
+                BralaNex.UserInterface.frmReporteVisualizador.dtRecibos.Rows.Add(sID, sNombre, sFolio, sFecha, sEstatus, sMensaje, sNeto);
                 progressinicio = progressinicio + Convert.ToInt32(80 / dtEmpleados.Rows.Count);
                 barra.Value = progressinicio;
                 barra.PerformStep();

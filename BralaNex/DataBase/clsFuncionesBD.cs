@@ -778,11 +778,11 @@ namespace BralaNex.DataBase
         public System.Data.DataTable datatableBDSQlServer(string sentencia)
         {
             BralaNex.busqueda.PSValidacionesCFDiClient ws = new busqueda.PSValidacionesCFDiClient();
-            System.ServiceModel.BasicHttpBinding cs = new System.ServiceModel.BasicHttpBinding();
-            cs.MaxReceivedMessageSize = 1000000000;
-            cs.ReaderQuotas.MaxStringContentLength = 1000000000;
-            System.ServiceModel.EndpointAddress s = new System.ServiceModel.EndpointAddress(ws.Endpoint.Address + "");
-            ws = new busqueda.PSValidacionesCFDiClient(cs, s);
+            System.ServiceModel.BasicHttpBinding enlace = new System.ServiceModel.BasicHttpBinding();
+            enlace.MaxReceivedMessageSize = 1000000000;
+            enlace.ReaderQuotas.MaxStringContentLength = 1000000000;
+            System.ServiceModel.EndpointAddress direccion = new System.ServiceModel.EndpointAddress(ws.Endpoint.Address + "");
+            ws = new busqueda.PSValidacionesCFDiClient(enlace, direccion);
             ws.InnerChannel.OperationTimeout = new TimeSpan(0, 3, 0);
             busqueda.dtDatos dt_Datos = new busqueda.dtDatos();
             System.Data.DataTable dt_tabla = new System.Data.DataTable();

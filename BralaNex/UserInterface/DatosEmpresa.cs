@@ -24,7 +24,7 @@ namespace BralaNex.UserInterface
         /// </summary>
         public static string licencia;
         public static string serie;
-        private Label lblSalario;
+        private Label lblNomEmp;
         private Label lblRiesgo;
         private Label lblRegistro;
         private TextBox txtRiesgo;
@@ -34,9 +34,9 @@ namespace BralaNex.UserInterface
         private Button btnSalirEmpresa;
         private ToolTip toolTip1;
         private Button button1;
-        private Label label1;
+        private Label lblRegimenFiscal;
         private TextBox txtCURP;
-        private Label label2;
+        private Label lblCURP;
         private TextBox txtRegimenFiscal;
         private ComboBox cmbRegimenFiscal;
         private clsFuncionesBD dbFuncines = new clsFuncionesBD();
@@ -338,7 +338,7 @@ namespace BralaNex.UserInterface
         {
             components = new Container();
             var resources = new ComponentResourceManager(typeof(DatosEmpresa));
-            lblSalario = new Label();
+            lblNomEmp = new Label();
             lblRiesgo = new Label();
             lblRegistro = new Label();
             txtRiesgo = new TextBox();
@@ -348,25 +348,25 @@ namespace BralaNex.UserInterface
             btnSalirEmpresa = new Button();
             toolTip1 = new ToolTip(components);
             button1 = new Button();
-            label1 = new Label();
+            lblRegimenFiscal = new Label();
             txtCURP = new TextBox();
-            label2 = new Label();
+            lblCURP = new Label();
             txtRegimenFiscal = new TextBox();
             cmbRegimenFiscal = new ComboBox();
             SuspendLayout();
             // 
-            // lblSalario
+            // lblNomEmp
             // 
-            lblSalario.AutoSize = true;
-            lblSalario.BackColor = Color.Transparent;
-            lblSalario.Font = new Font("Microsoft Sans Serif", 12F, FontStyle.Bold, GraphicsUnit.Point, 0);
-            lblSalario.ForeColor = Color.White;
-            lblSalario.Location = new Point(22, 33);
-            lblSalario.Margin = new Padding(4, 0, 4, 0);
-            lblSalario.Name = "lblSalario";
-            lblSalario.Size = new Size(196, 20);
-            lblSalario.TabIndex = 0;
-            lblSalario.Text = "Nombre de la Empresa:";
+            lblNomEmp.AutoSize = true;
+            lblNomEmp.BackColor = Color.Transparent;
+            lblNomEmp.Font = new Font("Microsoft Sans Serif", 12F, FontStyle.Bold, GraphicsUnit.Point, 0);
+            lblNomEmp.ForeColor = Color.White;
+            lblNomEmp.Location = new Point(22, 33);
+            lblNomEmp.Margin = new Padding(4, 0, 4, 0);
+            lblNomEmp.Name = "lblNomEmp";
+            lblNomEmp.Size = new Size(196, 20);
+            lblNomEmp.TabIndex = 0;
+            lblNomEmp.Text = "Nombre de la Empresa:";
             // 
             // lblRiesgo
             // 
@@ -472,18 +472,18 @@ namespace BralaNex.UserInterface
             button1.MouseEnter += new EventHandler(button1_MouseEnter);
             button1.MouseLeave += new EventHandler(button1_MouseLeave);
             // 
-            // label1
+            // lblRegimenFiscal
             // 
-            label1.AutoSize = true;
-            label1.BackColor = Color.Transparent;
-            label1.Font = new Font("Microsoft Sans Serif", 12F, FontStyle.Bold, GraphicsUnit.Point, 0);
-            label1.ForeColor = Color.White;
-            label1.Location = new Point(19, 71);
-            label1.Margin = new Padding(4, 0, 4, 0);
-            label1.Name = "label1";
-            label1.Size = new Size(137, 20);
-            label1.TabIndex = 9;
-            label1.Text = "Régimen Fiscal:";
+            lblRegimenFiscal.AutoSize = true;
+            lblRegimenFiscal.BackColor = Color.Transparent;
+            lblRegimenFiscal.Font = new Font("Microsoft Sans Serif", 12F, FontStyle.Bold, GraphicsUnit.Point, 0);
+            lblRegimenFiscal.ForeColor = Color.White;
+            lblRegimenFiscal.Location = new Point(19, 71);
+            lblRegimenFiscal.Margin = new Padding(4, 0, 4, 0);
+            lblRegimenFiscal.Name = "lblRegimenFiscal";
+            lblRegimenFiscal.Size = new Size(137, 20);
+            lblRegimenFiscal.TabIndex = 9;
+            lblRegimenFiscal.Text = "Régimen Fiscal:";
             // 
             // txtCURP
             // 
@@ -494,18 +494,18 @@ namespace BralaNex.UserInterface
             txtCURP.Size = new Size(287, 20);
             txtCURP.TabIndex = 12;
             // 
-            // label2
+            // lblCURP
             // 
-            label2.AutoSize = true;
-            label2.BackColor = Color.Transparent;
-            label2.Font = new Font("Microsoft Sans Serif", 12F, FontStyle.Bold, GraphicsUnit.Point, 0);
-            label2.ForeColor = Color.White;
-            label2.Location = new Point(19, 189);
-            label2.Margin = new Padding(4, 0, 4, 0);
-            label2.Name = "label2";
-            label2.Size = new Size(68, 20);
-            label2.TabIndex = 11;
-            label2.Text = "CURP :";
+            lblCURP.AutoSize = true;
+            lblCURP.BackColor = Color.Transparent;
+            lblCURP.Font = new Font("Microsoft Sans Serif", 12F, FontStyle.Bold, GraphicsUnit.Point, 0);
+            lblCURP.ForeColor = Color.White;
+            lblCURP.Location = new Point(19, 189);
+            lblCURP.Margin = new Padding(4, 0, 4, 0);
+            lblCURP.Name = "lblCURP";
+            lblCURP.Size = new Size(68, 20);
+            lblCURP.TabIndex = 11;
+            lblCURP.Text = "CURP :";
             // 
             // txtRegimenFiscal
             // 
@@ -536,15 +536,15 @@ namespace BralaNex.UserInterface
             Controls.Add(cmbRegimenFiscal);
             Controls.Add(txtRegimenFiscal);
             Controls.Add(txtCURP);
-            Controls.Add(label2);
-            Controls.Add(label1);
+            Controls.Add(lblCURP);
+            Controls.Add(lblRegimenFiscal);
             Controls.Add(button1);
             Controls.Add(btnSalirEmpresa);
             Controls.Add(btnGuardar);
             Controls.Add(txtRiesgo);
             Controls.Add(txtNomEmp);
             Controls.Add(txtRegistro);
-            Controls.Add(lblSalario);
+            Controls.Add(lblNomEmp);
             Controls.Add(lblRiesgo);
             Controls.Add(lblRegistro);
             Icon = (Icon)resources.GetObject("$this.Icon");
