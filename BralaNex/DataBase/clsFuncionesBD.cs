@@ -27,8 +27,7 @@ namespace BralaNex.DataBase
             // its connection per call.
             String conexionString = "DSN=" + conexion;
             dbConexion = null;
-            DbProviderFactory factory = null;
-            factory = DbProviderFactories.GetFactory("System.Data.Odbc");
+            DbProviderFactory factory = DbProviderFactories.GetFactory("System.Data.Odbc");
             dbConexion = factory.CreateConnection();
             dbConexion.ConnectionString = conexionString;
             // The history and global connections are assigned only for a non-empty name; otherwise
@@ -50,7 +49,7 @@ namespace BralaNex.DataBase
                 // left unchanged, so callers learn the outcome from that flag rather than from an
                 // exception.
                 dbConexion.Open();
-                sNombreBD = dbConexion.Database.ToString();
+                sNombreBD = dbConexion.Database;
                 dbConexion.Close();
                 BralaNex.UserInterface.frmMenu.bConexion = true;
             }
@@ -74,7 +73,7 @@ namespace BralaNex.DataBase
                 dbConexionHist.Open();
                 try
                 {
-                    DbDataReader dr = cmd.ExecuteReader();
+                    cmd.ExecuteReader();
                 }
                 finally
                 {
@@ -118,8 +117,7 @@ namespace BralaNex.DataBase
         {
             DbDataAdapter dataAdapter;
             DataTable dtTabla;
-            DbProviderFactory factory = null;
-            factory = DbProviderFactories.GetFactory("System.Data.Odbc");
+            DbProviderFactory factory = DbProviderFactories.GetFactory("System.Data.Odbc");
             DbCommand cmd = factory.CreateCommand();
             cmd.CommandText = sentencia;
             cmd.Connection = dbConexion;
@@ -486,7 +484,6 @@ namespace BralaNex.DataBase
                 }
                 if (encontro == 0)
                 {
-                    sentencia = "";
                     sentencia = "ALTER TABLE " + rw["tabla"].ToString() + " ADD column " + rw["columna"].ToString() + " " + rw["Tipo"].ToString() + ";";
                     FunicionEjecucion(sentencia);
                 }
@@ -514,7 +511,7 @@ namespace BralaNex.DataBase
             DateTime fechaFinal = Convert.ToDateTime(dtPeriodos.Rows[0]["FECHA_FINAL"].ToString());
             DateTime fechaInicial = Convert.ToDateTime(dtPeriodos.Rows[0]["FECHA_INICIAL"].ToString());
             // The period counts both ends: the 1st to the 15th gives 14 + 1 = 15 days.
-            int periodoDias = Convert.ToInt32((fechaFinal - fechaInicial).Days + 1);
+            int periodoDias = (fechaFinal - fechaInicial).Days + 1;
             int diasFaltados = 0;
             int diasIncapacidad = 0;
             decimal totalPercepciones = 0, percepcionesGravadas = 0, totalDeducciones = 0, deduccionesGravadas = 0;
@@ -544,21 +541,15 @@ namespace BralaNex.DataBase
                 }
             }
 
-            String rw_colPersona = (idPersona);
-            int rw_colPeriodo = (idPeriodo);
-            String rw_colFechaPago = (fechaPagoLocal.ToString("yyyy-MM-dd"));
+            String rw_colFechaPago = fechaPagoLocal.ToString("yyyy-MM-dd");
             // A 15-day period with 2 absence days and 1 incapacity day gives 12. Nothing bounds
             // the result at zero.
-            int rw_colDiasLaborados = (periodoDias - diasFaltados - diasIncapacidad);
-            decimal rw_colSemanas = (Convert.ToDecimal(dtEmpleados.Rows[0]["SEMANAS"].ToString()));
-            int rw_colPuesto = (Convert.ToInt32(dtEmpleados.Rows[0]["ID_PUESTO"].ToString()));
-            int rw_colTipoContrato = (Convert.ToInt32(dtEmpleados.Rows[0]["TIPO_CONTRATO"].ToString()));
-            decimal rw_colSueldoDiario = (Convert.ToDecimal(dtEmpleados.Rows[0]["SUELDO_DIARIO"].ToString()));
-            decimal rw_colSDI = (Convert.ToDecimal(dtEmpleados.Rows[0]["SDI"].ToString()));
-            decimal rw_colTotalPercepciones = (totalPercepciones);
-            decimal rw_colPercepcionesGravadas = (percepcionesGravadas);
-            decimal rw_colTotalDeducciones = (totalDeducciones);
-            decimal rw_colDeduccionesGravadas = (deduccionesGravadas);
+            int rw_colDiasLaborados = periodoDias - diasFaltados - diasIncapacidad;
+            decimal rw_colSemanas = Convert.ToDecimal(dtEmpleados.Rows[0]["SEMANAS"].ToString());
+            int rw_colPuesto = Convert.ToInt32(dtEmpleados.Rows[0]["ID_PUESTO"].ToString());
+            int rw_colTipoContrato = Convert.ToInt32(dtEmpleados.Rows[0]["TIPO_CONTRATO"].ToString());
+            decimal rw_colSueldoDiario = Convert.ToDecimal(dtEmpleados.Rows[0]["SUELDO_DIARIO"].ToString());
+            decimal rw_colSDI = Convert.ToDecimal(dtEmpleados.Rows[0]["SDI"].ToString());
             int estatus_CFDI = 0;
             String mensaje = "";
             // FOLIO_RECIBO is read from the last row tblempresa returns, and the UPDATE below has
@@ -566,8 +557,8 @@ namespace BralaNex.DataBase
             // Convert.ToInt32("") throw before anything is inserted.
             int folioRecibo = Convert.ToInt32(DevuelveUnSoloRegistro("SELECT FOLIO_RECIBO FROM tblempresa"));
 
-            sentencia = "INSERT INTO tblRecibosEnc(ID_PERSONA, ID_PERIODO, FECHA_PAGO, DIAS_LABORADOS, SEMANAS, PUESTO, TIPO_CONTRATO, SALARIO_BASE, SUELDO_DIARIO_INTEGRADO, TOTAL_PERCEPCIONES, PERCEPCIONES_GRAVADAS, TOTAL_DEDUCCIONES, DEDUCCIONES_GRAVADAS, ESTATUS_CFDI, MENSAJE, FOLIO_FISCAL, FECHA_TIMBRADO, NO_CERTIFICADO, TIMBRE_UUID, SELLO_SAT, CERTIFICADO_SAT, FOLIO_RECIBO) VALUES (?, " + rw_colPeriodo + ", '" + rw_colFechaPago + "', " + rw_colDiasLaborados + ", " + rw_colSemanas + ", " + rw_colPuesto + ", " + rw_colTipoContrato + ", " + rw_colSueldoDiario + ", " + rw_colSDI + ", " + rw_colTotalPercepciones + ", " + rw_colPercepcionesGravadas + ", " + rw_colTotalDeducciones + ", " + rw_colDeduccionesGravadas + ", " + estatus_CFDI + ", '" + mensaje + "', '', '', '', '', '', '', " + folioRecibo + ");";
-            EjecucionConParametros(sentencia, rw_colPersona);
+            sentencia = "INSERT INTO tblRecibosEnc(ID_PERSONA, ID_PERIODO, FECHA_PAGO, DIAS_LABORADOS, SEMANAS, PUESTO, TIPO_CONTRATO, SALARIO_BASE, SUELDO_DIARIO_INTEGRADO, TOTAL_PERCEPCIONES, PERCEPCIONES_GRAVADAS, TOTAL_DEDUCCIONES, DEDUCCIONES_GRAVADAS, ESTATUS_CFDI, MENSAJE, FOLIO_FISCAL, FECHA_TIMBRADO, NO_CERTIFICADO, TIMBRE_UUID, SELLO_SAT, CERTIFICADO_SAT, FOLIO_RECIBO) VALUES (?, " + idPeriodo + ", '" + rw_colFechaPago + "', " + rw_colDiasLaborados + ", " + rw_colSemanas + ", " + rw_colPuesto + ", " + rw_colTipoContrato + ", " + rw_colSueldoDiario + ", " + rw_colSDI + ", " + totalPercepciones + ", " + percepcionesGravadas + ", " + totalDeducciones + ", " + deduccionesGravadas + ", " + estatus_CFDI + ", '" + mensaje + "', '', '', '', '', '', '', " + folioRecibo + ");";
+            EjecucionConParametros(sentencia, idPersona);
             // The folio advances only after the header insert has succeeded. If that insert
             // throws, the same folio is handed out on the next call.
             sentencia = "UPDATE tblempresa SET FOLIO_RECIBO=" + (folioRecibo + 1);
@@ -577,14 +568,11 @@ namespace BralaNex.DataBase
             // by folio.
             foreach (System.Data.DataRow rw in dtIncidencias.Rows)
             {
-                int rw_colConcepto = (Convert.ToInt32(rw["Id"].ToString()));
-                decimal rw_colImporte = (0);
-                decimal rw_colImporteGravado = (0);
-                rw_colImporte = (Convert.ToDecimal(rw["Importe"].ToString()));
-                rw_colImporteGravado = (Convert.ToDecimal(rw["Importe"].ToString()) - Convert.ToDecimal(rw["Importe_Exento"].ToString()));
-                sentencia = "";
-                sentencia = "INSERT INTO tblRecibosRen(ID_PERSONA, ID_PERIODO, ID_CONCEPTO, IMPORTE, IMPORTE_GRAVADO) VALUES (?, " + rw_colPeriodo + ", " + rw_colConcepto + ", " + rw_colImporte + ", " + rw_colImporteGravado + ");";
-                EjecucionConParametros(sentencia, rw_colPersona);
+                int rw_colConcepto = Convert.ToInt32(rw["Id"].ToString());
+                decimal rw_colImporte = Convert.ToDecimal(rw["Importe"].ToString());
+                decimal rw_colImporteGravado = Convert.ToDecimal(rw["Importe"].ToString()) - Convert.ToDecimal(rw["Importe_Exento"].ToString());
+                sentencia = "INSERT INTO tblRecibosRen(ID_PERSONA, ID_PERIODO, ID_CONCEPTO, IMPORTE, IMPORTE_GRAVADO) VALUES (?, " + idPeriodo + ", " + rw_colConcepto + ", " + rw_colImporte + ", " + rw_colImporteGravado + ");";
+                EjecucionConParametros(sentencia, idPersona);
             }
         }
 
@@ -607,7 +595,7 @@ namespace BralaNex.DataBase
             DateTime fechaPagoLocal = Convert.ToDateTime(fechaPago);
             DateTime fechaFinal = Convert.ToDateTime(dtPeriodos.Rows[0]["FECHA_FINAL"].ToString());
             DateTime fechaInicial = Convert.ToDateTime(dtPeriodos.Rows[0]["FECHA_INICIAL"].ToString());
-            int periodoDias = Convert.ToInt32((fechaFinal - fechaInicial).Days + 1);
+            int periodoDias = (fechaFinal - fechaInicial).Days + 1;
             int diasFaltados = 0;
             int diasIncapacidad = 0;
             decimal totalPercepciones = 0, percepcionesGravadas = 0, totalDeducciones = 0, deduccionesGravadas = 0;
@@ -634,26 +622,17 @@ namespace BralaNex.DataBase
                 }
             }
 
-            String rw_colPersona = (idPersona);
-            int rw_colPeriodo = (idPeriodo);
-            String rw_colFechaPago = (fechaPagoLocal.ToString("yyyy-MM-dd"));
-            int rw_colDiasLaborados = (periodoDias - diasFaltados - diasIncapacidad);
-            decimal rw_colSemanas = (Convert.ToDecimal(dtEmpleados.Rows[0]["SEMANAS"].ToString()));
-            int rw_colPuesto = (Convert.ToInt32(dtEmpleados.Rows[0]["ID_PUESTO"].ToString()));
-            int rw_colTipoContrato = (Convert.ToInt32(dtEmpleados.Rows[0]["TIPO_CONTRATO"].ToString()));
-            decimal rw_colSueldoDiario = (Convert.ToDecimal(dtEmpleados.Rows[0]["SUELDO_DIARIO"].ToString()));
-            decimal rw_colSDI = (Convert.ToDecimal(dtEmpleados.Rows[0]["SDI"].ToString()));
-            decimal rw_colTotalPercepciones = (totalPercepciones);
-            decimal rw_colPercepcionesGravadas = (percepcionesGravadas);
-            decimal rw_colTotalDeducciones = (totalDeducciones);
-            decimal rw_colDeduccionesGravadas = (deduccionesGravadas);
-            int estatus_CFDI = 0;
-            String mensaje = "";
+            String rw_colFechaPago = fechaPagoLocal.ToString("yyyy-MM-dd");
+            int rw_colDiasLaborados = periodoDias - diasFaltados - diasIncapacidad;
+            decimal rw_colSemanas = Convert.ToDecimal(dtEmpleados.Rows[0]["SEMANAS"].ToString());
+            int rw_colPuesto = Convert.ToInt32(dtEmpleados.Rows[0]["ID_PUESTO"].ToString());
+            int rw_colTipoContrato = Convert.ToInt32(dtEmpleados.Rows[0]["TIPO_CONTRATO"].ToString());
+            decimal rw_colSueldoDiario = Convert.ToDecimal(dtEmpleados.Rows[0]["SUELDO_DIARIO"].ToString());
+            decimal rw_colSDI = Convert.ToDecimal(dtEmpleados.Rows[0]["SDI"].ToString());
             int folioRecibo = Convert.ToInt32(DevuelveUnSoloRegistro("SELECT FOLIO_RECIBO FROM tblempresa"));
-            sentencia = "UPDATE tblRecibosEnc SET SEMANAS=" + rw_colSemanas + ", TOTAL_PERCEPCIONES=" + rw_colTotalPercepciones + ", PERCEPCIONES_GRAVADAS=" + rw_colPercepcionesGravadas + ", TOTAL_DEDUCCIONES=" + rw_colTotalDeducciones + ", DEDUCCIONES_GRAVADAS=" + rw_colDeduccionesGravadas + " WHERE ID_PERSONA=? AND ID_PERIODO=" + idPeriodo + ";";
+            sentencia = "UPDATE tblRecibosEnc SET SEMANAS=" + rw_colSemanas + ", TOTAL_PERCEPCIONES=" + totalPercepciones + ", PERCEPCIONES_GRAVADAS=" + percepcionesGravadas + ", TOTAL_DEDUCCIONES=" + totalDeducciones + ", DEDUCCIONES_GRAVADAS=" + deduccionesGravadas + " WHERE ID_PERSONA=? AND ID_PERIODO=" + idPeriodo + ";";
             EjecucionConParametros(sentencia, idPersona);
 
-            sentencia = "";
             // Lines are deleted before they are reinserted, so a recalculation replaces them
             // rather than adding to them.
             sentencia = "DELETE FROM tblRecibosRen WHERE ID_PERSONA=? AND ID_PERIODO=" + idPeriodo + ";";
@@ -661,14 +640,11 @@ namespace BralaNex.DataBase
 
             foreach (System.Data.DataRow rw in dtIncidencias.Rows)
             {
-                int rw_colConcepto = (Convert.ToInt32(rw["Id"].ToString()));
-                decimal rw_colImporte = (0);
-                decimal rw_colImporteGravado = (0);
-                rw_colImporte = (Convert.ToDecimal(rw["Importe"].ToString()));
-                rw_colImporteGravado = (Convert.ToDecimal(rw["Importe"].ToString()) - Convert.ToDecimal(rw["Importe_Exento"].ToString()));
-                sentencia = "";
-                sentencia = "INSERT INTO tblRecibosRen(ID_PERSONA, ID_PERIODO, ID_CONCEPTO, IMPORTE, IMPORTE_GRAVADO) VALUES (?, " + rw_colPeriodo + ", " + rw_colConcepto + ", " + rw_colImporte + ", " + rw_colImporteGravado + ");";
-                EjecucionConParametros(sentencia, rw_colPersona);
+                int rw_colConcepto = Convert.ToInt32(rw["Id"].ToString());
+                decimal rw_colImporte = Convert.ToDecimal(rw["Importe"].ToString());
+                decimal rw_colImporteGravado = Convert.ToDecimal(rw["Importe"].ToString()) - Convert.ToDecimal(rw["Importe_Exento"].ToString());
+                sentencia = "INSERT INTO tblRecibosRen(ID_PERSONA, ID_PERIODO, ID_CONCEPTO, IMPORTE, IMPORTE_GRAVADO) VALUES (?, " + idPeriodo + ", " + rw_colConcepto + ", " + rw_colImporte + ", " + rw_colImporteGravado + ");";
+                EjecucionConParametros(sentencia, idPersona);
             }
         }
 
@@ -679,10 +655,8 @@ namespace BralaNex.DataBase
         /// </summary>
         public Boolean llamandoDll(String idPersona, int idPeriodo)
         {
-            bool resultado = false;
-            DataTable dtRutas = new System.Data.DataTable();
             BralaNex.BusinessLogic.clsXml cXml = new BusinessLogic.clsXml();
-            dtRutas = cXml.LeeXml();
+            DataTable dtRutas = cXml.LeeXml();
 
             // This is "" when the person has no row or MAIL is NULL.
             String mail = DevuelveUnSoloRegistroConParametros("SELECT MAIL FROM tblrhpersonas WHERE ID_PERSONA=?;", idPersona);
@@ -691,9 +665,7 @@ namespace BralaNex.DataBase
             string conexionGlobal = "DSN=" + dtRutas.Rows[0]["CONEXION_GLOBAL"].ToString();
 
             PS_FacturaElectronica.FacturaElectronica8 fe = new PS_FacturaElectronica.FacturaElectronica8(conexionGlobal, conexion);
-            resultado = fe.GeneraNomina("v3", idPersona, idPeriodo.ToString(), mail);
-
-            return resultado;
+            return fe.GeneraNomina("v3", idPersona, idPeriodo.ToString(), mail);
 
         }
 
@@ -704,9 +676,8 @@ namespace BralaNex.DataBase
         /// </summary>
         public Boolean reimprimir(String iuud, String mail, String folioInterno)
         {
-            DataTable dtRutas = new System.Data.DataTable();
             BralaNex.BusinessLogic.clsXml cXml = new BusinessLogic.clsXml();
-            dtRutas = cXml.LeeXml();
+            DataTable dtRutas = cXml.LeeXml();
 
             String conexionGlobal = "DSN=" + dtRutas.Rows[0]["CONEXION_GLOBAL"].ToString();
 
@@ -764,8 +735,7 @@ namespace BralaNex.DataBase
         public Boolean ejecutaSQL(String cadena)
         {
             BralaNex.busqueda.PSValidacionesCFDiClient ws = new busqueda.PSValidacionesCFDiClient();
-            Boolean dt_result = ws.eSQL(cadena);
-            return dt_result;
+            return ws.eSQL(cadena);
         }
 
         /// <summary>
@@ -784,18 +754,13 @@ namespace BralaNex.DataBase
             System.ServiceModel.EndpointAddress direccion = new System.ServiceModel.EndpointAddress(ws.Endpoint.Address + "");
             ws = new busqueda.PSValidacionesCFDiClient(enlace, direccion);
             ws.InnerChannel.OperationTimeout = new TimeSpan(0, 3, 0);
-            busqueda.dtDatos dt_Datos = new busqueda.dtDatos();
-            System.Data.DataTable dt_tabla = new System.Data.DataTable();
-            dt_Datos = ws.GetTabla(sentencia);
-            dt_tabla = dt_Datos.Table;
-            return dt_tabla;
+            return ws.GetTabla(sentencia).Table;
         }
 
         public string stringSQL(string sentencia)
         {
             BralaNex.busqueda.PSValidacionesCFDiClient ws = new busqueda.PSValidacionesCFDiClient();
-            String dt_result = ws.sSQL(sentencia);
-            return dt_result;
+            return ws.sSQL(sentencia);
         }
 
         private void abreConexion(System.Data.SqlClient.SqlConnection conexionMSSQL1)
