@@ -21,8 +21,7 @@ namespace BralaNex.BusinessLogic
 
             for (int i = 0; i < LosDNSs.Count; i++)
             {
-                string Nombre = (string)LosDNSs.GetKey(i);
-                Combo.Items.Add(Nombre);
+                Combo.Items.Add(LosDNSs.GetKey(i));
             }
         }
 
@@ -88,8 +87,7 @@ namespace BralaNex.BusinessLogic
         {
             DataBase.clsFuncionesBD funcionesBD = new DataBase.clsFuncionesBD();
 
-            DataTable dtDatos = new DataTable();
-            dtDatos = xml.LeeXml();
+            DataTable dtDatos = xml.LeeXml();
             // An empty settings table or a missing column throws here. The message is shown, and
             // controls filled before the failure keep their new text.
             try

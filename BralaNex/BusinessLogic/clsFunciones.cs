@@ -96,7 +96,7 @@ namespace BralaNex.BusinessLogic
                             for (int i = 0; i < names.Length; i++)
                             {
                                 //Obtiene cada valor del nombre y ademas si la encuentra el dsn es Mysql la agrega a una lista
-                                _strkey = names.GetValue(i).ToString();
+                                _strkey = names[i];
                                 if (mysql(_strkey))
                                 {
                                     odbcsources.Add(_strkey, DataSourceType.User);
@@ -127,15 +127,14 @@ namespace BralaNex.BusinessLogic
             string sTextoDSN = Convert.ToString(rkODBC?.GetValue("Driver"));
             rkODBC?.Close();
             //Busca en la cadena mostrada la cadena driver y mysql
-            string[] sdriver = sTextoDSN.Split(Convert.ToChar(@"\"));
+            string[] sdriver = sTextoDSN.Split('\\');
             //Comparamos el valor del driver
-            int cont = sdriver.Length;
-            for (int i = 0; i < cont; i++)
+            for (int i = 0; i < sdriver.Length; i++)
             {
                 // A piece must be longer than six characters and start with lowercase "myodbc".
                 // Any matching piece sets the result.
                 if (sdriver[i].Length > 6)
-                if (sdriver[i].Substring(0, 6).ToString() == "myodbc")
+                if (sdriver[i].Substring(0, 6) == "myodbc")
                 {
                     bResultado = true;
                 }
@@ -363,12 +362,10 @@ namespace BralaNex.BusinessLogic
             // culture is.
             string sFecha = dtFecha.Year.ToString("0000") + "-" + dtFecha.Month.ToString("00") + "-" + dtFecha.Day.ToString("00"); //Año-Mes-Dia
             int iDia = this.Dia(dtFecha);//obtiene el dia de acuerdo a la fecha que le pasemos
-            int iTipo;
             // Incidencia counts the day's existing records before this one is inserted. That count
             // is this record's position in the day (0 = first entry, 1 = first exit, 2 = second
             // entry, 3 = second exit), so it must run before the INSERT below.
-            int incidencia = this.Incidencia(dtFecha, sIdPersona, iDia, out iTipo);
-            iTipoEntrada = iTipo;
+            int incidencia = this.Incidencia(dtFecha, sIdPersona, iDia, out iTipoEntrada);
             // A day with no schedule returns -1, and such records are stored with incidence 2.
             if (incidencia < 0)
             {
@@ -377,7 +374,7 @@ namespace BralaNex.BusinessLogic
             try
             {
                 this.funcionesBD.FunicionEjecucion("INSERT INTO tblRHRegistros (ID_PERSONA, FECHA, DIA, HORA, TIPO, INCIDENCIA) VALUES ('"
-                + sEscapaCadena(sIdPersona) + "', '" + sFecha + "', " + iDia + ", '" + dtFecha.TimeOfDay.ToString().Substring(0,8) + "', " + iTipo + ", " + incidencia + ");");
+                + sEscapaCadena(sIdPersona) + "', '" + sFecha + "', " + iDia + ", '" + dtFecha.TimeOfDay.ToString().Substring(0,8) + "', " + iTipoEntrada + ", " + incidencia + ");");
                 return true;
             }
             catch
@@ -432,12 +429,11 @@ namespace BralaNex.BusinessLogic
             // schedule slot is checked below and whether the record is an entry or an exit.
             int iTotalRegistros = Convert.ToInt32(this.funcionesBD.DevuelveUnSoloRegistro("SELECT COUNT(ID_PERSONA) FROM tblRHRegistros WHERE ID_PERSONA='"
                 + sEscapaCadena(IdPersona) + "' AND FECHA='" + dtFecha.ToString("yyyy-MM-dd") + "'"));
-            DataTable _horarios = new DataTable();
 
             // This default is always overwritten below, so callers receive only 0 or 1.
             iTipo = -1; //Valor default sin compara
             //Encuentra a qué hora se supone que el empleado debe entrar y salir
-            _horarios = funcionesBD.ObtieneDatosParaDataTable("SELECT HORA_ENTRADA1, HORA_ENTRADA2, HORA_SALIDA1, HORA_SALIDA2 FROM tblRHHorarios WHERE ID_PERSONA='"
+            DataTable _horarios = funcionesBD.ObtieneDatosParaDataTable("SELECT HORA_ENTRADA1, HORA_ENTRADA2, HORA_SALIDA1, HORA_SALIDA2 FROM tblRHHorarios WHERE ID_PERSONA='"
             + sEscapaCadena(IdPersona) + "' AND DIA=" + Dia);
             //Si si tiene una lista de horarios 
             if (_horarios.Rows.Count > 0)
@@ -583,12 +579,8 @@ namespace BralaNex.BusinessLogic
         /// <returns>la cadena procesada</returns>
         public string sReemplazarCadena(string cadenaOriginal, string cadenaBuscada, string cadenaReemplazante)
         {
-            //Cadena que será modificada
-            string cadenaModificada;
-            cadenaModificada = cadenaOriginal;
             //Reemplazando el texto
-            cadenaModificada = cadenaModificada.Replace(cadenaBuscada, cadenaReemplazante);
-            return cadenaModificada;
+            return cadenaOriginal.Replace(cadenaBuscada, cadenaReemplazante);
         }
        
         /// <summary>
@@ -600,8 +592,7 @@ namespace BralaNex.BusinessLogic
         {
             // The Spanish culture gives lowercase day names. Only the first letter is uppercased,
             // so "miércoles" becomes "Miércoles".
-            string _dia = ci.DateTimeFormat.GetDayName(fecha.Value.DayOfWeek).ToUpper().ToCharArray()[0] + ci.DateTimeFormat.GetDayName(fecha.Value.DayOfWeek).Substring(1);
-            return _dia;
+            return ci.DateTimeFormat.GetDayName(fecha.Value.DayOfWeek).ToUpper().ToCharArray()[0] + ci.DateTimeFormat.GetDayName(fecha.Value.DayOfWeek).Substring(1);
         }
                 
         /// <summary>
@@ -646,7 +637,7 @@ namespace BralaNex.BusinessLogic
             }
             catch(Exception ex)
             {
-                MessageBox.Show(ex.Message.ToString());
+                MessageBox.Show(ex.Message);
                 return false;
             }
         }
@@ -679,7 +670,7 @@ namespace BralaNex.BusinessLogic
             }
             catch (Exception ex)
             {
-                MessageBox.Show(ex.Message.ToString());
+                MessageBox.Show(ex.Message);
                 return false;
             }
         }
@@ -696,7 +687,7 @@ namespace BralaNex.BusinessLogic
             try
             {
                 // Only name resolution of the host is tested, not an actual connection.
-                System.Net.IPHostEntry myEntry = System.Net.Dns.GetHostEntry("www.google.com");
+                System.Net.Dns.GetHostEntry("www.google.com");
                 return true;
             }
             catch (Exception )

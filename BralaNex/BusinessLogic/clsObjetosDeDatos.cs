@@ -33,9 +33,8 @@ namespace BralaNex.BusinessLogic
             XmlDireccion.Load(Xml.sDirectorio);
             XmlNodeList lis;
             XmlNodeList XmlDirectorio = XmlDireccion.GetElementsByTagName("DatosPersona");
-            int f = XmlDirectorio.Count;
             List<clsEnityDirectorio> L = new List<clsEnityDirectorio>();
-            for (int i = 0; i < f; i++)
+            for (int i = 0; i < XmlDirectorio.Count; i++)
             {
                 // GetElementsByTagName searches all descendants, not only direct children, so a
                 // Persona nested inside another would be read twice.
@@ -92,9 +91,8 @@ namespace BralaNex.BusinessLogic
             XmlDireccion.Load(Xml.sRegistro);
             XmlNodeList lis;
             XmlNodeList XmlDatosRegistro = XmlDireccion.GetElementsByTagName("DatosRegistro");
-            int f = XmlDatosRegistro.Count;
             List<clsEnityRegistro1> L = new List<clsEnityRegistro1>();
-            for (int i = 0; i < f; i++)
+            for (int i = 0; i < XmlDatosRegistro.Count; i++)
             {
                 lis = ((XmlElement)XmlDatosRegistro[i]).GetElementsByTagName("Dia");
                 foreach (XmlElement listas in lis)
@@ -133,9 +131,8 @@ namespace BralaNex.BusinessLogic
             XmlDireccion.Load(Xml.sIncidencia);
             XmlNodeList lis;
             XmlNodeList XmlDatosControl = XmlDireccion.GetElementsByTagName("DatosControl");
-            int f = XmlDatosControl.Count;
             List<clsEnityIncidencia1> L = new List<clsEnityIncidencia1>();
-            for (int i = 0; i < f; i++)
+            for (int i = 0; i < XmlDatosControl.Count; i++)
             {
                 lis = ((XmlElement)XmlDatosControl[i]).GetElementsByTagName("Control");
                 foreach (XmlElement listas in lis)
@@ -180,9 +177,8 @@ namespace BralaNex.BusinessLogic
             XmlDireccion.Load(Xml.sTipoIncidencia);
             XmlNodeList lis;
             XmlNodeList XmlTiposIncidencia = XmlDireccion.GetElementsByTagName("TipoIncidencia");
-            int f = XmlTiposIncidencia.Count;
             List<clsTipoIncidencia> L = new List<clsTipoIncidencia>();
-            for (int i = 0; i < f; i++)
+            for (int i = 0; i < XmlTiposIncidencia.Count; i++)
             {
                 // Types are read from Control elements inside TipoIncidencia. The incident file
                 // uses the same child tag name.

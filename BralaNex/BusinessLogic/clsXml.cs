@@ -246,7 +246,6 @@ namespace BralaNex.BusinessLogic
         {
             int progressInicio=10;
             //Se crea el archivo xml
-            XmlDocument oXD = new XmlDocument();
             XmlTextWriter tWrite = new XmlTextWriter(sDirectorio, System.Text.Encoding.UTF8);
             tWrite.Formatting = Formatting.Indented;
             tWrite.WriteProcessingInstruction("xml", "version='1.0' encoding='UTF-8'");
@@ -255,7 +254,6 @@ namespace BralaNex.BusinessLogic
             // file is loaded back, built up in memory, and saved over itself.
             tWrite.Close();
             XmlDocument doc = new XmlDocument();
-            doc = oXD;
             doc.Load(sDirectorio);
             XmlNode xmlRaiz = doc.DocumentElement;
 
@@ -452,14 +450,12 @@ namespace BralaNex.BusinessLogic
             DateTime dteFechaActual = del;
 
             //Se crea el archivo xml
-            XmlDocument oXD = new XmlDocument();
             XmlTextWriter tWrite = new XmlTextWriter(sRegistro, System.Text.Encoding.UTF8);
             tWrite.Formatting = Formatting.Indented;
             tWrite.WriteProcessingInstruction("xml", "version='1.0' encoding='UTF-8'");
             tWrite.WriteStartElement("Registro");
             tWrite.Close();
             XmlDocument doc = new XmlDocument();
-            doc = oXD;
             doc.Load(sRegistro);
             XmlNode xmlRaiz = doc.DocumentElement;
             barra.Value = progressinicio;
@@ -503,11 +499,9 @@ namespace BralaNex.BusinessLogic
                         HORA.InnerText = dtEmpleados.Rows[i]["HORA"].ToString();
 
                         ID.InnerText = dtEmpleados.Rows[i]["ID_PERSONA"].ToString();
-                        string sNombre = bdfunciones.DevuelveUnSoloRegistro("SELECT NOMBRE_PERSONA FROM tblRHPersonas WHERE ID_PERSONA='" + dtEmpleados.Rows[i]["ID_PERSONA"].ToString() + "'");
-                        NOMBRE.InnerText = sNombre;
+                        NOMBRE.InnerText = bdfunciones.DevuelveUnSoloRegistro("SELECT NOMBRE_PERSONA FROM tblRHPersonas WHERE ID_PERSONA='" + dtEmpleados.Rows[i]["ID_PERSONA"].ToString() + "'");
 
-                        string sPuesto = bdfunciones.DevuelveUnSoloRegistro("SELECT NOMBRE_PUESTO FROM tblRHPuestos WHERE ID_PUESTO= " + dtEmpleados.Rows[i]["ID_PUESTO"].ToString());
-                        PUESTO.InnerText = sPuesto;
+                        PUESTO.InnerText = bdfunciones.DevuelveUnSoloRegistro("SELECT NOMBRE_PUESTO FROM tblRHPuestos WHERE ID_PUESTO= " + dtEmpleados.Rows[i]["ID_PUESTO"].ToString());
                         bnodoFecha = true;
                       
                     }
@@ -559,14 +553,12 @@ namespace BralaNex.BusinessLogic
             DataTable dtDatos = new DataTable();
 
             //Se crea el archivo xml
-            XmlDocument oXD = new XmlDocument();
             XmlTextWriter tWrite = new XmlTextWriter(sIncidencia, System.Text.Encoding.UTF8);
             tWrite.Formatting = Formatting.Indented;
             tWrite.WriteProcessingInstruction("xml", "version='1.0' encoding='UTF-8'");
             tWrite.WriteStartElement("Incidencia");
             tWrite.Close();
             XmlDocument doc = new XmlDocument();
-            doc = oXD;
             doc.Load(sIncidencia);
             XmlNode xmlRaiz = doc.DocumentElement;
             barra.Value = progressinicio;
@@ -635,11 +627,9 @@ namespace BralaNex.BusinessLogic
                                 xmlControl.AppendChild(TIEMPOENTRADA);
                                 xmlControl.AppendChild(TIEMPOSALIDA);
                                 ID.InnerText = dtEmpleados.Rows[i]["ID_PERSONA"].ToString();
-                                string sNombre = bdfunciones.DevuelveUnSoloRegistro("SELECT NOMBRE_PERSONA FROM tblRHPersonas WHERE ID_PERSONA='" + dtEmpleados.Rows[i]["ID_PERSONA"].ToString() + "'");
-                                NOMBRE.InnerText = sNombre;
+                                NOMBRE.InnerText = bdfunciones.DevuelveUnSoloRegistro("SELECT NOMBRE_PERSONA FROM tblRHPersonas WHERE ID_PERSONA='" + dtEmpleados.Rows[i]["ID_PERSONA"].ToString() + "'");
 
-                                string sPuesto = bdfunciones.DevuelveUnSoloRegistro("SELECT NOMBRE_PUESTO FROM tblRHPuestos WHERE ID_PUESTO= " + dtEmpleados.Rows[i]["ID_PUESTO"].ToString());
-                                PUESTO.InnerText = sPuesto;
+                                PUESTO.InnerText = bdfunciones.DevuelveUnSoloRegistro("SELECT NOMBRE_PUESTO FROM tblRHPuestos WHERE ID_PUESTO= " + dtEmpleados.Rows[i]["ID_PUESTO"].ToString());
                                 FECHA.InnerText = afecharegistro.ToString("dd-MM-yyyy");
                                 //Agregacion de datos al xml
 
@@ -839,11 +829,9 @@ namespace BralaNex.BusinessLogic
                             xmlControl.AppendChild(TIEMPOENTRADA);
                             xmlControl.AppendChild(TIEMPOSALIDA);
                             ID.InnerText = dtEmpleados.Rows[i]["ID_PERSONA"].ToString();
-                            string sNombre = bdfunciones.DevuelveUnSoloRegistro("SELECT NOMBRE_PERSONA FROM tblRHPersonas WHERE ID_PERSONA='" + dtEmpleados.Rows[i]["ID_PERSONA"].ToString() + "'");
-                            NOMBRE.InnerText = sNombre;
+                            NOMBRE.InnerText = bdfunciones.DevuelveUnSoloRegistro("SELECT NOMBRE_PERSONA FROM tblRHPersonas WHERE ID_PERSONA='" + dtEmpleados.Rows[i]["ID_PERSONA"].ToString() + "'");
 
-                            string sPuesto = bdfunciones.DevuelveUnSoloRegistro("SELECT NOMBRE_PUESTO FROM tblRHPuestos WHERE ID_PUESTO= " + dtEmpleados.Rows[i]["ID_PUESTO"].ToString());
-                            PUESTO.InnerText = sPuesto;
+                            PUESTO.InnerText = bdfunciones.DevuelveUnSoloRegistro("SELECT NOMBRE_PUESTO FROM tblRHPuestos WHERE ID_PUESTO= " + dtEmpleados.Rows[i]["ID_PUESTO"].ToString());
                             FECHA.InnerText = afecharegistro.ToString("dd-MM-yyyy");
                             ENTRADA.InnerText = "--:--";
                             SALIDA.InnerText = "--:--";
@@ -905,7 +893,7 @@ namespace BralaNex.BusinessLogic
                 // employees move 26 each and end at 88. More than 80 employees move 0 each. The
                 // loop body only runs when Count is above zero, so the division never has a zero
                 // divisor.
-                progressinicio = progressinicio + Convert.ToInt32(80/dtEmpleados.Rows.Count);
+                progressinicio = progressinicio + 80 / dtEmpleados.Rows.Count;
                 barra.Value = progressinicio;
                 barra.PerformStep();
             }
@@ -922,14 +910,12 @@ namespace BralaNex.BusinessLogic
             int progressinicio = 10;
 
             //Se crea el archivo xml
-            XmlDocument oXD = new XmlDocument();
             XmlTextWriter tWrite = new XmlTextWriter(sTipoIncidencia, System.Text.Encoding.UTF8);
             tWrite.Formatting = Formatting.Indented;
             tWrite.WriteProcessingInstruction("xml", "version='1.0' encoding='UTF-8'");
             tWrite.WriteStartElement("TipoIncidencia");
             tWrite.Close();
             XmlDocument doc = new XmlDocument();
-            doc = oXD;
             doc.Load(sTipoIncidencia);
             XmlNode xmlRaiz = doc.DocumentElement;
             barra.Value = progressinicio;
@@ -946,10 +932,9 @@ namespace BralaNex.BusinessLogic
                 xmlControlinformacion.AppendChild(NOMBRE);
 
                 ID.InnerText = dtEmpleados.Rows[i]["ID_PERSONA"].ToString();
-                string sNombre = dtEmpleados.Rows[i]["NOMBRE_PERSONA"].ToString();
-                NOMBRE.InnerText = sNombre;
+                NOMBRE.InnerText = dtEmpleados.Rows[i]["NOMBRE_PERSONA"].ToString();
 
-                progressinicio = progressinicio + Convert.ToInt32(80 / dtEmpleados.Rows.Count);
+                progressinicio = progressinicio + 80 / dtEmpleados.Rows.Count;
                 barra.Value = progressinicio;
                 barra.PerformStep();
             }
@@ -1004,8 +989,7 @@ namespace BralaNex.BusinessLogic
                 decimal Deduccion = 0;
 
                 sID = dtEmpleados.Rows[i]["ID_PERSONA"].ToString();
-                string sNombreBD = bdfunciones.DevuelveUnSoloRegistro("SELECT NOMBRE_PERSONA FROM tblRHPersonas WHERE ID_PERSONA='" + dtEmpleados.Rows[i]["ID_PERSONA"].ToString() + "'");
-                sNombre = sNombreBD;
+                sNombre = bdfunciones.DevuelveUnSoloRegistro("SELECT NOMBRE_PERSONA FROM tblRHPersonas WHERE ID_PERSONA='" + dtEmpleados.Rows[i]["ID_PERSONA"].ToString() + "'");
                 sFolio = dtEmpleados.Rows[i]["FOLIO_RECIBO"].ToString();
                 // Takes the first 10 characters of the culture-formatted value before parsing.
                 // This needs a 10-character date part.
@@ -1035,7 +1019,7 @@ namespace BralaNex.BusinessLogic
                 
 
                 BralaNex.UserInterface.frmReporteVisualizador.dtRecibos.Rows.Add(sID, sNombre, sFolio, sFecha, sEstatus, sMensaje, sNeto);
-                progressinicio = progressinicio + Convert.ToInt32(80 / dtEmpleados.Rows.Count);
+                progressinicio = progressinicio + 80 / dtEmpleados.Rows.Count;
                 barra.Value = progressinicio;
                 barra.PerformStep();
             }
