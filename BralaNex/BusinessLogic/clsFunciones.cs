@@ -549,7 +549,7 @@ namespace BralaNex.BusinessLogic
         }
 
         /// <summary>
-        /// Ewcuentrta si es el cumpleaño del Empleado, Para ponerle tiempo de tolerancia extra
+        /// Encuentra si es el cumpleaño del Empleado, Para ponerle tiempo de tolerancia extra
         /// </summary>
         /// <param name="sIdPersona">recibe el id de la persona</param>
         /// <param name="FechaComparar">Recibe la fecha en que se hizo el registro</param>
@@ -584,7 +584,7 @@ namespace BralaNex.BusinessLogic
         }
        
         /// <summary>
-        /// Ossiene el día de acuerdo al valor que venga de un control datetimepicker
+        /// Obtiene el día de acuerdo al valor que venga de un control datetimepicker
         /// </summary>
         /// <param name="fecha">Se le pasa el control</param>
         /// <returns>El día</returns>

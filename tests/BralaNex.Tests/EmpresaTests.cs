@@ -123,7 +123,7 @@ namespace BralaNex.Tests
         }
 
         /// <summary>
-        /// Job 10: the web-service calls against the stand-in's catalog, the history DSN,
+        /// The web-service calls against the stand-in's catalog, the history DSN,
         /// encryption, the numeric key filter, the internet check and the OEM serial.
         /// </summary>
         [Fact]
